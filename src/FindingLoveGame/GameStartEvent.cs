@@ -1,0 +1,10 @@
+namespace FindingLoveGame
+{
+    /// <summary>
+    /// Signal event with no data raised when the game starts.
+    /// </summary>
+    public class GameStartEvent
+    {
+        
+    }
+}

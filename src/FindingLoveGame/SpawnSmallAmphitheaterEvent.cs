@@ -1,0 +1,10 @@
+namespace FindingLoveGame
+{
+    /// <summary>
+    /// Holds a SmallAmphitheaterInfo for spawning.
+    /// </summary>
+    public class SpawnSmallAmphitheaterEvent
+    {
+        public SmallAmphitheaterInfo Info;
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using Common;
+using DG.Tweening;
+using FindingLoveGame;
+using QFramework;
+using Story;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.View
+{
+    /// <summary>
+    /// Shows one NPC's art, description and unlock progress; InitData must be called after Awake
+    /// has cached the components.
+    /// </summary>
+    public class NpcDetailWindow : BaseWindow
+    {
+        private IBagSystem   mBagSystem;
+        private Slider _slider1;
+        private Image  _npcImage;
+        private Image _npcImageGary;
+        private Text  _npcName;
+        private Text  _textProgress;
+        private Text _textDesc;
+        private Text _textConfirm;
+        private Button _btnConfirm;
+        private NpcConfig _info;
+        public NpcDetailWindow()
+        {
+            selfType = WindowType.LobbyWindow;
+            scenesType = ScenesType.Lobby;
+            resident = false;
+            resName = "NpcDetailWindow";
+            animType = AnimType.Scale;
+        }
+        
+        public void InitData(NpcConfig info, float progressValue)
+        {
+            _info = info;
+            // Owned count of the NPC's required item drives the progress branches below.
+            var goodsCount = mBagSystem.GetGoodsCount(info.CallreqItem);
+            _npcImage.sprite = ew.LoadSync<Texture2D>("npc", info.Icon2 ?? "").CreateSprite();
+            // The grey overlay uses the same icon name with a "_gray" suffix.
+            _npcImageGary.sprite = ew.LoadSync<Texture2D>("npc", info.Icon2 + "_gray").CreateSprite();
+            _npcName.text = info.Name;
+            _textDesc.text = info.Desc;
+            // Listeners are cleared first because the window is reused and InitData can run many
+            // times.
+            _btnConfirm.onClick.RemoveAllListeners();
+            
+            // 收到了该 Npc 则展示解锁进度
+            if (this.GetModel<INpcModel>().GetNpcStatus(info.Id.ToString()) == 1)
+            {
+                // Status 1 means the NPC is already collected; the grey overlay fill shrinks as
+                // chapter progress grows, e.g. 0.38 leaves 0.62 covered.
+                _slider1.value = 1f;
+                _textProgress.text = TheGameUtils.MAX_TXT;
+                _textConfirm.text = "确定";
+                _npcImageGary.fillAmount = 1f - progressValue;
+                _btnConfirm.onClick.AddListener(() =>
+                {
+                    Close();
+                    this.SendCommand(new PlaySoundCommand(SoundType.ClickSound));
+                });
+            }
+            else if (goodsCount >= info.CallreqItemCount)
+            {
+                // Enough items but not yet unlocked: the button reads unlock but no listener is
+                // added here, so clicking it does nothing in this window.
+                _slider1.value = 1f;
+                _textProgress.text = TheGameUtils.MAX_TXT;
+                _textConfirm.text = "解锁";
+            }
+            else
+            {
+                // A zero CallreqItemCount would not reach here unless goodsCount is negative,
+                // since 0 >= 0 takes the branch above.
+                double tempInt = (float) goodsCount / info.CallreqItemCount;
+                var tempFloat = (float) Convert.ToDouble(tempInt.ToString("F"));
+                _slider1.value = tempFloat;
+                _textProgress.text = $"{goodsCount}/{info.CallreqItemCount}";
+                _textConfirm.text = "确定";
+                _btnConfirm.onClick.AddListener(() =>
+                {
+                    Close();
+                    this.SendCommand(new PlaySoundCommand(SoundType.ClickSound));
+                });
+            }
+            
+            
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            mBagSystem = this.GetSystem<IBagSystem>();
+            // Awake runs once per instance, so the click sound plays only on first creation.
+            this.SendCommand(new PlaySoundCommand(SoundType.ClickSound));
+            
+            _npcImage = transform.Find("Panel/NpcBustBg/NpcBust/Image").GetComponent<Image>();
+            _npcImageGary = transform.Find("Panel/NpcBustBg/NpcBust/Fill").GetComponent<Image>();
+            _slider1 = transform.Find("Panel/Progress").GetComponent<Slider>();
+            _npcName = transform.Find("Panel/NpcNameBg/NpcName").GetComponent<Text>();
+            _textProgress = transform.Find("Panel/Progress/ProgressText").GetComponent<Text>();
+            _textDesc = transform.Find("Panel/DescBg/TextDesc").GetComponent<Text>();
+            _textConfirm = transform.Find("Panel/BtnConfirm/Text").GetComponent<Text>();
+            _btnConfirm = transform.Find("Panel/BtnConfirm").GetComponent<Button>();
+            
+        }
+        protected override void RegisterUIEvent()
+        {
+            base.RegisterUIEvent();
+            for (var i = 0; i < buttonList.Length; i++)
+            {
+                var buttonName = buttonList[i].name;
+                if(buttonName == "BackBtn") buttonList[i].onClick.AddListener(() => { Close(); });
+            }
+        }
+
+        protected override void OnAddListener()
+        {
+            base.OnAddListener();
+        }
+
+        protected override void OnRemoveListener()
+        {
+            base.OnRemoveListener();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+        }
+
+        public override void Update(float deltaTime)
+        {
+            base.Update(deltaTime);
+        }
+    }
+}
