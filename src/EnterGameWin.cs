@@ -1,9 +1,7 @@
 using QFramework;
 using System.Collections.Generic;
 using Base;
-using Config;
 using FindingLoveGame;
-using FindingLoveGame.SDK;
 using FindingLoveGame.Utils;
 using Game;
 using Game.View;

@@ -59,6 +59,20 @@ public class JobUnlockCellSc : MonoBehaviour
         JobName.text = cfg.Job_Desc;
     }
 
+    /// <summary>
+    /// 智商、情商都达到要求时换成这个职业，该职业从待解锁列表移除。
+    /// </summary>
+    public void ConfirmChange()
+    {
+        var job = JobSgltSc.Instance;
+        var cfg = job.JobDicById[WorkId];
+        if (job.PBS.GetIq() < cfg.IQNeed || job.PBS.GetEq() < cfg.EQNeed) return;
+        job.mWorkModel.JobExpDic.TryAdd(WorkId.ToString(), 0);
+        job.mWorkModel.SaveJobExpDic();
+        job.mWorkModel.NowWorkID.Value = WorkId;
+        job.TryToRemoveOneType(WorkId);
+    }
+
     void Update()
     {
 

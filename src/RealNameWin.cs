@@ -64,6 +64,10 @@ public class RealNameWin : BaseWindow
         {
             idRec(null);
         }
+        else
+        {
+            NetworkFun.GetIns.SendIdCard(tempIdCard, idRec);
+        }
     }
     private void idRec(Google.Protobuf.IMessage msg)
     {

@@ -1,6 +1,5 @@
 using System;
 using FindingLoveGame;
-using FindingLoveGame.SDK;
 using FindingLoveGame.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -14,7 +14,7 @@ namespace FindingLoveGame
         {
             mStorage = this.GetUtility<IStorage>();
             // Each load falls back to the current value, so defaults apply when nothing is saved.
-            LastTime = mStorage.Load("LastTime", LastTime);
+            LastTime = mStorage.Load("UT", LastTime);
             Experience.Value = mStorage.Load("Experience", Experience.Value);
             Level.Value = mStorage.Load("Level", Level.Value);
             Skin.Value = mStorage.Load("Skin", Skin.Value);

@@ -1,5 +1,6 @@
 using Common;
 using Game.View;
+using Hall;
 using QFramework;
 using Story;
 using UnityEngine;

@@ -65,11 +65,15 @@ namespace Game.View
             }
             else if (goodsCount >= info.CallreqItemCount)
             {
-                // Enough items but not yet unlocked: the button reads unlock but no listener is
-                // added here, so clicking it does nothing in this window.
+                // Enough items but not yet unlocked: the button reads unlock and unlocks the NPC.
                 _slider1.value = 1f;
                 _textProgress.text = TheGameUtils.MAX_TXT;
                 _textConfirm.text = "解锁";
+                _btnConfirm.onClick.AddListener(() =>
+                {
+                    Close();
+                    this.SendCommand(new UnlockNpcCommand(info));
+                });
             }
             else
             {

@@ -71,6 +71,9 @@ namespace Game.View
                     case "UpBtn":
                         myButton.onClick.AddListener(UpEvent);
                         break;
+                    case "CompoundBtn":
+                        myButton.onClick.AddListener(CompoundEvent);
+                        break;
                     case "BackBtn":
                     case "Confirm":
                         myButton.onClick.AddListener(() => { Close(); });
@@ -195,6 +198,17 @@ namespace Game.View
 
         private void CompoundEvent()
         {
+            // 碎片足够才合成：扣碎片、解锁并加上 buff
+            if (!mBagSystem.ReduceGoods(detailData.CallreqItem, detailData.CallreqItemCount))
+            {
+                return;
+            }
+            this.GetSystem<ISpecialFurnitureSystem>().UnlockFurniture(_key);
+            this.GetModel<IBuffModel>().CreateOrUpdateBuff(detailData.BuffId, detailData.BuffValue, true);
+            this.SendCommand(new UnlockSpecialFurnitureCommand(_key));
+            ((SpecialFurnitureUnlockWindow)MonoSingleton<WindowManager>.Instance.OpenWindow(WindowType.SpecialFurnitureUnlockWindow))
+                .SetData(detailData.Name, detailData.Desc, detailData.Icon);
+            InitData(_key);
         }
 
         private void UpEvent()

@@ -1,4 +1,3 @@
-using Game.Ctrl.Item;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.EventManager;
@@ -6,9 +5,6 @@ using CoreUtils;
 using QFramework;
 using UnityEngine.Events;
 using DG.Tweening;
-using Common.Config;
-using Common.Constant;
-using YUtils;
 
 namespace Game.View
 {

@@ -7,7 +7,6 @@ using Hall;
 using QFramework;
 using Common;
 using FindingLoveGame;
-using YUtils;
 
 namespace Game.View
 {

@@ -1,0 +1,128 @@
+using FindingLoveGame;
+using QFramework;
+using UnityEngine;
+using UnityEngine.UI;
+
+public enum ScenesType
+{
+    Lobby,
+}
+
+public enum AnimType
+{
+    None,
+    Scale,
+    CutScreen,
+}
+
+public enum OpenAudio
+{
+    None,
+    Open,
+}
+
+public enum CloseAudio
+{
+    None,
+    Open,
+}
+
+/// <summary>
+/// Base of every window. WindowManager opens and closes it; the first open builds its GameObject
+/// from the layout named resName under the UI root.
+/// </summary>
+public class BaseWindow : Object, IController
+{
+    protected WindowType selfType;
+    protected ScenesType scenesType;
+    protected bool resident;
+    protected string resName;
+    protected AnimType animType;
+    protected OpenAudio openAudio;
+    protected CloseAudio closeAudio;
+    protected Button[] buttonList;
+    public Transform transform;
+    protected ResLoader ew = ResLoader.Allocate();
+
+    public BaseWindow()
+    {
+    }
+
+    protected virtual void Awake()
+    {
+    }
+
+    protected virtual void OnEnable()
+    {
+    }
+
+    protected virtual void OnDisable()
+    {
+    }
+
+    protected virtual void RegisterUIEvent()
+    {
+    }
+
+    protected virtual void OnAddListener()
+    {
+    }
+
+    protected virtual void OnRemoveListener()
+    {
+    }
+
+    public virtual void Update(float deltaTime)
+    {
+    }
+
+    public Transform GetRoot()
+    {
+        return transform;
+    }
+
+    public void Close(bool playAudio = true)
+    {
+        WindowManager.Instance.CloseWindow(this, playAudio);
+    }
+
+    /// <summary>
+    /// Builds the window on its first open (Awake and RegisterUIEvent run once), then shows it.
+    /// </summary>
+    internal void Show()
+    {
+        if (transform == null)
+        {
+            var go = Instantiate(ew.LoadSync<GameObject>(resName), UIRoot.GetRoot());
+            go.name = resName;
+            transform = go.transform;
+            // Inactive buttons are collected too, so buttons shown later still get listeners.
+            buttonList = transform.GetComponentsInChildren<Button>(true);
+            Awake();
+            RegisterUIEvent();
+        }
+        transform.gameObject.SetActive(true);
+        OnEnable();
+        OnAddListener();
+        if (openAudio == OpenAudio.Open)
+        {
+            this.SendCommand(new PlaySoundCommand(SoundType.OpenAndCloseSound));
+        }
+    }
+
+    internal void Hide(bool playAudio)
+    {
+        OnRemoveListener();
+        transform.gameObject.SetActive(false);
+        OnDisable();
+        if (playAudio && closeAudio == CloseAudio.Open)
+        {
+            this.SendCommand(new PlaySoundCommand(SoundType.OpenAndCloseSound));
+        }
+    }
+
+    IArchitecture IBelongToArchitecture.GetArchitecture()
+    {
+        return FindingLoveGame.FindingLoveGame.Interface;
+    }
+}
