@@ -74,6 +74,7 @@ namespace Manager
             TheGameUtils.mReadOnlyGlobalConfigModel = this.GetModel<IReadOnlyGlobalConfigModel>();
             TheGameUtils.Init();
             WindowManager.Instance.OpenWindow(WindowType.LobbyWindow);
+            _ = JobSgltSc.Instance; // 加载后先创建一次工作单例（见 JobSgltSc 的说明）
             TwoD.SetActive(true);
             this.SendCommand<InitTwoDCommand>();
             MainCamera.SetActive(true);
