@@ -243,6 +243,7 @@ public class JobSgltSc : MonoSingleton<JobSgltSc>, IController
         {
             mWorkModel.JobEvtShowed.Add(id);
             mWorkModel.SaveJobEvtShowed();
+            mWorkModel.DailyJobEvtTimes.Value++;
             if (EventCfgSonDic[id].Is_Unique == 1) {
                 mWorkModel.UniqueEvtIds.Add(id);
                 mWorkModel.SaveUniqueEvtIds();

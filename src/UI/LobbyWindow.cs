@@ -52,8 +52,7 @@ public class LobbyWindow : BaseWindow
                     button.onClick.AddListener(() => WindowManager.Instance.OpenWindow(WindowType.LevelWindow));
                     break;
                 case "QuickGameBtn":
-                    // joined by the level issue:
-                    // button.onClick.AddListener(() => this.SendCommand(new QuickGameCommand()));
+                    button.onClick.AddListener(() => this.SendCommand(new QuickGameCommand()));
                     break;
                 case "NpcBtn":
                     button.onClick.AddListener(() => WindowManager.Instance.OpenWindow(WindowType.NpcCollectionWindow));
