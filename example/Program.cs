@@ -34,6 +34,7 @@ namespace FindingLove.Example
                 Settle();
             }
             Run(Application.Quit);
+            if (Scan() > 0) Settle(); // lets the save that quitting uploads reach the server
         }
 
         private static void Command(string[] words)
@@ -113,11 +114,12 @@ namespace FindingLove.Example
             }
         }
 
-        // Runs frames until the server has answered every request sent (at least one frame, at most 10 s).
+        // Runs frames until the server has answered every request sent and two more frames have run (so what
+        // the replies made has started), at most 10 s.
         private static void Settle()
         {
             var clock = Stopwatch.StartNew();
-            do Frame(); while (Scan() > 0 && clock.Elapsed.TotalSeconds < 10);
+            for (var quiet = 0; quiet < 2 && clock.Elapsed.TotalSeconds < 10; quiet = Scan() > 0 ? 0 : quiet + 1) Frame();
             if (mPending > 0) Console.WriteLine("error: still waiting for " + mPending + " server replies");
         }
 
