@@ -37,6 +37,17 @@ namespace FindingLove.Tests
         }
 
         [Fact]
+        public void SmallAmphitheaterRunsEachFrameAfterLogin()
+        {
+            EnterLobby();
+            var shows = new System.Collections.Generic.List<int>();
+            Arch.RegisterEvent<SmallAmphitheaterOverEvent>(e => shows.Add(e.Id));
+            Arch.RegisterEvent<SpawnSmallAmphitheaterEvent>(e => shows.Add(e.Info.Id));
+            Frames(601);
+            Assert.Equal(new[] { 1, 2 }, shows);
+        }
+
+        [Fact]
         public void RedeemCodesAreRefused()
         {
             var win = Open(WindowType.ExchangeWindow);
