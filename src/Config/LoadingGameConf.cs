@@ -11,22 +11,18 @@ namespace Hall
         private Dictionary<int, JobConfig> mJobConfigDict = new();
         private Dictionary<int, NpcConfig> mNpcConfigDict = new();
 
-        public Dictionary<int, GlobalConst> GlobalConstDict { get; private set; } = new();
         public Dictionary<int, EventCfg> EventCfgDic { get; private set; } = new();
-        public Dictionary<int, SmallFurniture> SmallFurnitureDictById { get; private set; } = new();
         public Dictionary<int, List<SmallFurniture>> SmallFurnitureDictByBuffId { get; private set; } = new();
         public Dictionary<int, SpecialSuite> SpecialSuiteDictById { get; private set; } = new();
         public Dictionary<int, StoryConfig> StoryConfigDictById { get; private set; } = new();
 
         public void LoadingCsv()
         {
-            GlobalConstDict = CsvController.LoadCsvData<GlobalConst>("Global_Const", false, false);
             mJobConfigDict = CsvController.LoadCsvData<JobConfig>("Job", false, true);
             EventCfgDic = CsvController.LoadCsvData<EventCfg>("JobEvent", false, true);
             mNpcConfigDict = CsvController.LoadCsvData<NpcConfig>("Npc", false, true);
-            SmallFurnitureDictById = CsvController.LoadCsvData<SmallFurniture>("SmallFurniture", false, true);
             SmallFurnitureDictByBuffId = new Dictionary<int, List<SmallFurniture>>();
-            foreach (var item in SmallFurnitureDictById.Values)
+            foreach (var item in CsvController.LoadCsvData<SmallFurniture>("SmallFurniture", false, true).Values)
             {
                 if (!SmallFurnitureDictByBuffId.TryGetValue(item.BuffId, out var list))
                 {

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Common;
 using AdNetwork;
 using QFramework;
 using UnityEngine;
@@ -11,24 +13,25 @@ namespace FindingLoveGame
     /// </summary>
     public class SmallAmphitheaterSystem : AbstractSystem, ISmallAmphitheaterSystem
     {
+        private List<SmallAmphitheaterConfig> mConfigs;
         private SmallAmphitheaterInfo mCurrent;
         private float mLeftTime;
         private int mNextIndex;
 
         protected override void OnInit()
         {
+            mConfigs = this.GetModel<IReadOnlyTheatreConfigModel>().SmallAmphitheaterDictById.Values.ToList();
         }
 
         public void Update()
         {
-            var configs = this.GetModel<IReadOnlyTheatreConfigModel>().SmallAmphitheaterDictById.Values.ToList();
-            if (configs.Count == 0)
+            if (mConfigs.Count == 0)
             {
                 return;
             }
             if (mCurrent == null)
             {
-                var config = configs[mNextIndex++ % configs.Count];
+                var config = mConfigs[mNextIndex++ % mConfigs.Count];
                 mCurrent = new SmallAmphitheaterInfo { Id = config.Id, Name = config.Name, Duration = config.Duration };
                 mLeftTime = config.Duration;
                 this.SendEvent(new SpawnSmallAmphitheaterEvent { Info = mCurrent });

@@ -35,6 +35,12 @@ public class NetworkFun
         return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }
 
+    /// <summary>登录令牌：两道加盐 MD5，与 LoginUIWin.GuestLogin 的算法相同。</summary>
+    private static string LoginToken(long ut)
+    {
+        return NetUtilsEx.Md5Sum(NetworkSglt.loginSalt2 + NetUtilsEx.Md5Sum(NetworkSglt.loginSalt1 + ut));
+    }
+
     public void Init(Action<IMessage> callback)
     {
         var msg = new Flove.Init { Ut = getUT() };
@@ -46,7 +52,7 @@ public class NetworkFun
     public void GuestLogin(Action<IMessage> callback)
     {
         var msg = new AuthLogin { UT = getUT() };
-        msg.Token = NetUtilsEx.Md5Sum(NetworkSglt.loginSalt2 + NetUtilsEx.Md5Sum(NetworkSglt.loginSalt1 + msg.UT));
+        msg.Token = LoginToken(msg.UT);
         HTTPController.SendHttpReq("visitor-reg", msg, bytes =>
         {
             var rsp = NetUtilsEx.Deserialize<RAuthLogin>(bytes);
@@ -70,7 +76,7 @@ public class NetworkFun
             return;
         }
         var msg = new AuthLogin { UID = CurrRAL.UID, PWD = CurrRAL.PWD, UT = getUT() };
-        msg.Token = NetUtilsEx.Md5Sum(NetworkSglt.loginSalt2 + NetUtilsEx.Md5Sum(NetworkSglt.loginSalt1 + msg.UT));
+        msg.Token = LoginToken(msg.UT);
         HTTPController.SendHttpReq("login", msg, bytes =>
         {
             var rsp = NetUtilsEx.Deserialize<RAuthLogin>(bytes);

@@ -67,16 +67,15 @@ public static class TheGameUtils
     /// </summary>
     public static Sprite GetIconHtfxSpriteById(int id)
     {
-        var loader = ResLoader.Allocate();
+        Texture2D tex = null;
         if (id == 10000)
         {
-            return loader.LoadSync<Texture2D>("common", "common_icon3")?.CreateSprite();
+            tex = ResLoader.Allocate().LoadSync<Texture2D>("common", "common_icon3");
         }
-        if (!LoadingChapterConf.Instance.ItemConfigDictById.TryGetValue(id, out var item))
+        else if (LoadingChapterConf.Instance.ItemConfigDictById.TryGetValue(id, out var item))
         {
-            return null;
+            tex = ResLoader.Allocate().LoadSync<Texture2D>(item.Type == 1 ? "xiaowujian" : "suipian", item.Icon ?? "");
         }
-        var tex = loader.LoadSync<Texture2D>(item.Type == 1 ? "xiaowujian" : "suipian", item.Icon ?? "");
         return tex == null ? null : tex.CreateSprite();
     }
 }

@@ -156,7 +156,7 @@ namespace FindingLove.Tests
             Assert.Single(cells); // 102 shares the buff, but its guide furniture is not placed
             cells[0].GetComponent<Button>().onClick.Invoke();
             var detail = Open(WindowType.SmallFurnitureDetailWindow);
-            var furniture = LoadingGameConf.Instance.SmallFurnitureDictById[101];
+            var furniture = Model<IReadOnlySmallFurnitureModel>().SmallFurnitureDictById[101];
             Assert.Equal(furniture.Name, TextOf(detail, "Panel/NpcNameBg/NpcName"));
             Assert.Equal(furniture.BuffDesc, TextOf(detail, "Panel/BuffBg/BuffText"));
             Assert.Equal(furniture.Desc, TextOf(detail, "Panel/DescBg/DescText"));
