@@ -28,8 +28,8 @@ public enum CloseAudio
 }
 
 /// <summary>
-/// Base of every window. WindowManager opens and closes it; the first open builds its GameObject
-/// from the layout named resName under the UI root.
+/// Base of every window. WindowManager opens and closes it; an open builds its GameObject from the
+/// layout named resName under the UI root, once for a resident window, at each open for the others.
 /// </summary>
 public class BaseWindow : Object, IController
 {
@@ -76,6 +76,8 @@ public class BaseWindow : Object, IController
     {
     }
 
+    internal bool IsResident => resident;
+
     public Transform GetRoot()
     {
         return transform;
@@ -87,7 +89,7 @@ public class BaseWindow : Object, IController
     }
 
     /// <summary>
-    /// Builds the window on its first open (Awake and RegisterUIEvent run once), then shows it.
+    /// Builds the window when it has no GameObject (Awake and RegisterUIEvent run), then shows it.
     /// </summary>
     internal void Show()
     {
@@ -115,6 +117,11 @@ public class BaseWindow : Object, IController
         OnRemoveListener();
         transform.gameObject.SetActive(false);
         OnDisable();
+        // A window that is not resident is destroyed on close and built afresh at its next open.
+        if (!resident)
+        {
+            Destroy(transform.gameObject);
+        }
         if (playAudio && closeAudio == CloseAudio.Open)
         {
             this.SendCommand(new PlaySoundCommand(SoundType.OpenAndCloseSound));

@@ -37,8 +37,9 @@ public enum WindowType
 }
 
 /// <summary>
-/// Opens and closes windows by WindowType, one instance per type, made on its first open. The
-/// type decides the class here, not the window's selfType, which several windows share.
+/// Opens and closes windows by WindowType, one instance per type, made on its first open; a window
+/// that is not resident is dropped on close, so its next open makes a new one. The type decides
+/// the class here, not the window's selfType, which several windows share.
 /// </summary>
 public class WindowManager : MonoSingleton<WindowManager>
 {
@@ -124,7 +125,12 @@ public class WindowManager : MonoSingleton<WindowManager>
     {
         if (mOpen.Remove(type))
         {
-            mWindows[type].Hide(playAudio);
+            var window = mWindows[type];
+            if (!window.IsResident)
+            {
+                mWindows.Remove(type);
+            }
+            window.Hide(playAudio);
         }
     }
 

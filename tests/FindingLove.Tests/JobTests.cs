@@ -65,11 +65,11 @@ namespace FindingLove.Tests
             Assert.Equal(200, Money);
 
             buttons.First(b => b.ecs.Event_ID == 3).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Click(win, "Panel/WatchAdBtn");
+            Click(Open(WindowType.JobEvtWindow), "Panel/WatchAdBtn");
             Assert.Equal(2, Arch.GetSystem<IBagSystem>().GetGoodsCount(201));
 
             buttons.First(b => b.ecs.Event_ID == 2).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Click(win, "Panel/BackBtn");
+            Click(Open(WindowType.JobEvtWindow), "Panel/BackBtn");
             Assert.Equal(200, Money);
             Assert.Empty(EventButtons());
             Assert.Empty(Work.JobEvtShowed);
@@ -90,11 +90,20 @@ namespace FindingLove.Tests
 
             var again = (Game.View.JobOffLineWindow)WindowManager.Instance.OpenWindow(WindowType.JobOffLineWindow);
             again.InitData(100);
-            Click(win, "Panel/WatchAdBtn");
+            Click(again.GetRoot(), "Panel/WatchAdBtn");
             Assert.Equal(29000, Money);
-            WindowManager.Instance.OpenWindow(WindowType.JobOffLineWindow);
-            Click(win, "Panel/BackBtn");
+            Click(Open(WindowType.JobOffLineWindow), "Panel/BackBtn");
             Assert.Equal(29000, Money);
+        }
+
+        /// <summary>Picks a job type's cell on the job page and confirms.</summary>
+        private static void ChooseJob(int workId)
+        {
+            Click(Lobby, "JobBtn");
+            var page = Open(WindowType.JobWindow);
+            Frames(1);
+            page.GetComponentsInChildren<JobUnlockCellSc>(false).First(c => c.WorkId == workId).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Click(page, "ConfirmBtn");
         }
 
         [Fact]
@@ -117,15 +126,12 @@ namespace FindingLove.Tests
 
             Arch.GetSystem<IPlayerBaseSystem>().AddIq(2);
             Arch.GetSystem<IPlayerBaseSystem>().AddEq(1);
-            Click(Lobby, "JobBtn");
-            Frames(1);
-            page.GetComponentsInChildren<JobUnlockCellSc>(false).First(c => c.WorkId == 4).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Click(page, "ConfirmBtn");
+            ChooseJob(4);
             Assert.Equal(4, Work.NowWorkID.Value);
             Assert.Equal("程序员", TextOf(Lobby, "JobBtn/JobName"));
 
             Click(Lobby, "JobBtn");
-            Click(page, "BackButton");
+            Click(Open(WindowType.JobWindow), "BackButton");
             Assert.False(IsOpen(WindowType.JobWindow));
         }
 

@@ -61,22 +61,38 @@ namespace FindingLove.Tests
             Click(pass, "NextBtn");
             Assert.Equal(StoryText(12), TextOf(chat, "Panel/StoryText"));
             Click(chat, "Panel/Choice1");
-            Click(pass, "NextBtn");
+            Click(Open(WindowType.PassWindow), "NextBtn");
             Assert.Equal(StoryText(13), TextOf(chat, "Panel/StoryText"));
             Click(chat, "Panel/Choice1");
+            pass = Open(WindowType.PassWindow);
             Assert.Equal("下一章节", TextOf(pass, "NextBtn/Text"));
             Assert.Equal(2, Model<IStoryModel>().GetChapterIndex());
 
             Click(pass, "NextBtn");
             Click(chat, "Panel/Choice1");
+            pass = Open(WindowType.PassWindow);
+            Assert.NotEqual("下一章节", TextOf(pass, "NextBtn/Text")); // not a chapter's last part
             Click(pass, "NextBtn");
             Assert.Equal(StoryText(22), TextOf(chat, "Panel/StoryText"));
             Click(chat, "Panel/Choice1");
+            pass = Open(WindowType.PassWindow);
             Assert.False(Find(pass, "NextBtn").GetComponent<UnityEngine.UI.Button>().interactable); // chapter 3 needs level 99
             Assert.Equal(2, Model<IStoryModel>().GetChapterIndex());
 
             Click(pass, "HomeBtn");
             Assert.False(IsOpen(WindowType.PassWindow) || IsOpen(WindowType.ChatWindow));
+
+            // a replayed group grants the money alone, and the window is new: the win sound again
+            Model<IStoryModel>().SetChapterIndex(1);
+            Model<IStoryModel>().SetOneChapterIndex("1", "1");
+            Host.Log.Clear();
+            Click(Lobby, "QuickGameBtn");
+            Click(Open(WindowType.ChatWindow), "Panel/Choice1");
+            pass = Open(WindowType.PassWindow);
+            Assert.True(Find(pass, "Reward/Cells/Cell1").gameObject.activeSelf);
+            Assert.False(Find(pass, "Reward/Cells/Cell2").gameObject.activeSelf);
+            Assert.NotEqual("下一章节", TextOf(pass, "NextBtn/Text"));
+            Assert.True(Logged("Audio one shot win"));
         }
 
         [Fact]
@@ -86,14 +102,13 @@ namespace FindingLove.Tests
             Click(Lobby, "QuickGameBtn");
             var chat = Open(WindowType.ChatWindow);
             Click(chat, "Panel/Choice2");
-            var fail = Open(WindowType.FailWindow);
-            Click(fail, "ResetBtn");
+            Click(Open(WindowType.FailWindow), "ResetBtn");
             Assert.False(IsOpen(WindowType.FailWindow));
             Assert.Equal(1, Player.GetStrength());
             Assert.Equal(StoryText(11), TextOf(chat, "Panel/StoryText"));
 
             Click(chat, "Panel/Choice2");
-            Click(fail, "SkipBtn");
+            Click(Open(WindowType.FailWindow), "SkipBtn");
             var pass = Open(WindowType.PassWindow);
             Assert.True(StarOn(pass, 1) && !StarOn(pass, 2));
             Assert.Equal(1, Model<IStoryModel>().GetOneChapterDict("1").PassPart["1"]);
@@ -104,10 +119,20 @@ namespace FindingLove.Tests
             Model<IStoryModel>().SetOneChapterIndex("3", "2");
             Player.AddStrength(1);
             Click(Lobby, "QuickGameBtn");
-            Click(chat, "Panel/Choice2");
+            Click(Open(WindowType.ChatWindow), "Panel/Choice2");
+            var fail = Open(WindowType.FailWindow);
             Assert.False(Find(fail, "SkipBtn").gameObject.activeSelf);
             Click(fail, "BackHomeBtn");
             Assert.False(IsOpen(WindowType.FailWindow) || IsOpen(WindowType.ChatWindow));
+
+            // a new FailWindow: the skip shows again on a part that is not last, the fail sound plays again
+            Model<IStoryModel>().SetOneChapterIndex("3", "1");
+            Player.AddStrength(1);
+            Host.Log.Clear();
+            Click(Lobby, "QuickGameBtn");
+            Click(Open(WindowType.ChatWindow), "Panel/Choice2");
+            Assert.True(Find(Open(WindowType.FailWindow), "SkipBtn").gameObject.activeSelf);
+            Assert.True(Logged("Audio one shot fail"));
         }
     }
 }

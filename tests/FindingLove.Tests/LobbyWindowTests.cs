@@ -26,6 +26,7 @@ namespace FindingLove.Tests
             Click(setting, "Panel/BackBtn");
             Assert.Equal(0, ES3.Load("SFXSwitch", 1));
             Click(Lobby, "SettingBtn");
+            setting = Open(WindowType.SettingWindow);
             Assert.True(Find(setting, "Panel/Box/Sound/SoundBtn/SoundOnOff1").gameObject.activeSelf);
 
             Click(setting, "Panel/CDKBtn");
@@ -136,6 +137,7 @@ namespace FindingLove.Tests
 
             bag.AddGoods(npc.CallreqItem, npc.CallreqItemCount);
             cell.GetComponent<Button>().onClick.Invoke();
+            detail = Open(WindowType.NpcDetailWindow);
             Assert.Equal("解锁", TextOf(detail, "Panel/BtnConfirm/Text"));
             Click(detail, "Panel/BtnConfirm");
             Assert.Equal(0, bag.GetGoodsCount(npc.CallreqItem));
@@ -151,6 +153,8 @@ namespace FindingLove.Tests
             EnterLobby();
             Arch.SendCommand(new PassAddRewardCommand(1, 101, 1));
             Click(Lobby, "SmallFurnitureBtn");
+            Click(Open(WindowType.SmallFurnitureCollectionWindow), "Panel/BackBtn");
+            Click(Lobby, "SmallFurnitureBtn"); // reopened, it lists each one once
             var cells = Find(Open(WindowType.SmallFurnitureCollectionWindow), "Panel/Scroll View/Viewport/Content")
                 .GetComponentsInChildren<SmallFurnitureCell>(false);
             Assert.Single(cells); // 102 shares the buff, but its guide furniture is not placed
@@ -168,6 +172,8 @@ namespace FindingLove.Tests
             EnterLobby();
             var bag = Arch.GetSystem<IBagSystem>();
             Click(Lobby, "SpecialFurnitureBtn");
+            Click(Open(WindowType.SpecialFurnitureCollectionWindow), "SafeArea/BackBtn");
+            Click(Lobby, "SpecialFurnitureBtn"); // reopened, a cell per suite still
             var cells = Find(Open(WindowType.SpecialFurnitureCollectionWindow), "SafeArea/Scroll View/Viewport/Content")
                 .GetComponentsInChildren<SpecialFurnitureCell>(false);
             Assert.Equal(2, cells.Length);
@@ -175,11 +181,13 @@ namespace FindingLove.Tests
             bed.onClick.Invoke();
             var detail = Open(WindowType.SpecialFurnitureDetailWindow);
             Assert.Equal("1级", TextOf(detail, "Panel/NpcNameBg/GradeText"));
+            Assert.Equal("0/5", TextOf(detail, "Panel/Progress/ProgressText"));
             Assert.False(Find(detail, "Panel/CompoundBtn").gameObject.activeSelf);
             Click(detail, "Panel/WatchAdBtn");
             Assert.Equal(5, bag.GetGoodsCount(301));
 
             bed.onClick.Invoke();
+            detail = Open(WindowType.SpecialFurnitureDetailWindow);
             Click(detail, "Panel/CompoundBtn");
             Assert.Equal(0, bag.GetGoodsCount(301));
             Assert.Equal(1, Arch.GetSystem<ISpecialFurnitureSystem>().GetSingleSpecialFurnitureData("Bed").UnClock);
@@ -191,12 +199,23 @@ namespace FindingLove.Tests
             bag.AddGoods(301, 15);
             Click(detail, "Panel/UpBtn");
             Assert.Equal("2级", TextOf(detail, "Panel/NpcNameBg/GradeText"));
+            Assert.Equal("10/10", TextOf(detail, "Panel/Progress/ProgressText"));
             Assert.Equal(2 * 86400, Model<IBuffModel>().GetBuffAddition(1001));
             Click(detail, "Panel/UpBtn");
             Assert.Equal("3级", TextOf(detail, "Panel/NpcNameBg/GradeText"));
             Assert.Equal(0, bag.GetGoodsCount(301));
             Click(detail, "Panel/UpBtn");
             Assert.True(Logged("Banner 已经处于max"));
+
+            // a level-1 suite after a max one can be upgraded
+            Click(detail, "Panel/BackBtn");
+            bag.AddGoods(302, 8);
+            cells[1].GetComponent<Button>().onClick.Invoke();
+            detail = Open(WindowType.SpecialFurnitureDetailWindow);
+            Click(detail, "Panel/CompoundBtn");
+            Assert.True(Find(detail, "Panel/UpBtn").GetComponent<Button>().interactable);
+            Click(detail, "Panel/UpBtn");
+            Assert.Equal("2级", TextOf(detail, "Panel/NpcNameBg/GradeText"));
         }
 
         [Fact]

@@ -138,7 +138,7 @@ namespace FindingLove.Tests
 
             WindowManager.Instance.CloseWindow(WindowType.EnterGameWin);
             OtherDataManager.Instance.HotSwitch = true;
-            Open(WindowType.ChooseWayWin);
+            choose = Open(WindowType.ChooseWayWin);
             Assert.True(Find(choose, "Panel/BtnList/WXBtn").gameObject.activeSelf);
             Click(choose, "Panel/BtnList/WXBtn");
             FramesUntil(() => IsOpen(WindowType.EnterGameWin));

@@ -161,13 +161,13 @@ namespace Game.View
             float tmp = (float) Convert.ToDouble(str);
             if (!float.IsNaN(tmp))
             {
-                // The slider only animates, and the count text only updates, when the rounded
-                // value differs from the current one.
+                // The slider only animates when the rounded value differs from the current one;
+                // the count text is written every time.
                 if (Math.Abs(_slider.value - tmp) > 0.000f)
                 {
                     _slider.DOValue((float) Convert.ToDouble(str), 0.12f);
-                    _chipNumText.text = $"{currenCount}/{totalCount}";
                 }
+                _chipNumText.text = $"{currenCount}/{totalCount}";
             }
             else
             {
