@@ -233,6 +233,15 @@ namespace FindingLove.Tests
             Click(tips, "Panel/Confirm");
             Click(tips, "Panel/Confirm");
             Assert.Equal(1, runs);
+
+            // Confirm still answers after an action has run: each tip runs its own action once
+            var second = 0;
+            WindowManager.Instance.ShowTips("提示", "又来", () => second++);
+            Click(tips, "Panel/Confirm");
+            Assert.Equal((1, 1), (runs, second));
+            WindowManager.Instance.ShowTips("提示", "内容", null);
+            Click(tips, "Panel/Confirm");
+            Assert.False(IsOpen(WindowType.TipsWindow));
         }
     }
 }

@@ -71,8 +71,7 @@ namespace Game.View
                 {
                     case "Confirm":
                         btn = buttonList[i];
-                        // The listener is added once here, though EnterBtnOnClick removes it after
-                        // running a custom action.
+                        // The listener is added once here and stays for every later ShowTips.
                         btn.onClick.AddListener(EnterBtnOnClick);
                         break;
                 }
@@ -89,11 +88,8 @@ namespace Game.View
             if (EnterBtnAction != null)
             {
                 EnterBtnAction();
-                // Cleared so the action runs at most once.
+                // Cleared so the action runs at most once; a later Confirm without one closes.
                 EnterBtnAction = null;
-                // After this the Confirm button does nothing until the listener is added again, so
-                // the next ShowTips action cannot fire from this button.
-                btn.onClick.RemoveListener(EnterBtnOnClick);
             }
             else
             {
