@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using QFramework;
@@ -60,16 +61,18 @@ public class JobUnlockCellSc : MonoBehaviour
     }
 
     /// <summary>
-    /// 智商、情商都达到要求时换成这个职业，该职业从待解锁列表移除。
+    /// 智商、情商都达到要求时换成这个职业，该职业从待解锁列表移除。已有这一类职业的某一级时换回那一级，经验保留。
     /// </summary>
     public void ConfirmChange()
     {
         var job = JobSgltSc.Instance;
         var cfg = job.JobDicById[WorkId];
         if (job.PBS.GetIq() < cfg.IQNeed || job.PBS.GetEq() < cfg.EQNeed) return;
-        job.mWorkModel.JobExpDic.TryAdd(WorkId.ToString(), 0);
+        var held = job.mWorkModel.JobExpDic.Keys.Select(int.Parse).FirstOrDefault(id => job.JobDicById[id].Job_Desc == cfg.Job_Desc);
+        var workId = held > 0 ? held : WorkId;
+        job.mWorkModel.JobExpDic.TryAdd(workId.ToString(), 0);
         job.mWorkModel.SaveJobExpDic();
-        job.mWorkModel.NowWorkID.Value = WorkId;
+        job.mWorkModel.NowWorkID.Value = workId;
         job.TryToRemoveOneType(WorkId);
     }
 

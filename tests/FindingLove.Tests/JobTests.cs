@@ -110,6 +110,8 @@ namespace FindingLove.Tests
         public void JobPageChangesJobWhenNeedsAreMet()
         {
             EnterLobby();
+            Work.NowWorkID.Value = 2; // 服务员 level 2, one tick short of level 3
+            Work.JobExpDic = new Dictionary<string, int> { ["2"] = 11 };
             Click(Lobby, "JobBtn");
             var page = Open(WindowType.JobWindow);
             Frames(1);
@@ -121,7 +123,7 @@ namespace FindingLove.Tests
 
             coder.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Click(page, "ConfirmBtn");
-            Assert.Equal(1, Work.NowWorkID.Value);
+            Assert.Equal(2, Work.NowWorkID.Value);
             Assert.False(IsOpen(WindowType.JobWindow));
 
             Arch.GetSystem<IPlayerBaseSystem>().AddIq(2);
@@ -129,6 +131,13 @@ namespace FindingLove.Tests
             ChooseJob(4);
             Assert.Equal(4, Work.NowWorkID.Value);
             Assert.Equal("程序员", TextOf(Lobby, "JobBtn/JobName"));
+
+            // back to 服务员: the level held, with its experience, and it still promotes
+            ChooseJob(1);
+            Assert.Equal(2, Work.NowWorkID.Value);
+            Assert.Equal(11, Work.JobExpDic["2"]);
+            Frames(30);
+            Assert.Equal(3, Work.NowWorkID.Value);
 
             Click(Lobby, "JobBtn");
             Click(Open(WindowType.JobWindow), "BackButton");
