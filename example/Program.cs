@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -43,8 +44,9 @@ namespace FindingLove.Example
             switch (words[0])
             {
                 case "click":
-                    var button = Find<Button>(Arg(1));
-                    if (!button.isActiveAndEnabled || !button.interactable) throw new CommandException(words[1] + " is hidden or not interactable");
+                    var path = Arg(1) + (words.Length > 2 ? " " + words[2] : ""); // the rest of the line: a name may hold a space
+                    var button = Find<Button>(path);
+                    if (!button.isActiveAndEnabled || !button.interactable) throw new CommandException(path + " is hidden or not interactable");
                     button.onClick.Invoke();
                     break;
                 case "type":
@@ -66,33 +68,43 @@ namespace FindingLove.Example
             }
         }
 
-        // path: an open window's root or an active object's name, then the child path below it.
+        // path: an open window's root or an active object's name, then the child path below it. A child's name may
+        // end in #N: the N-th (from 1) active object of that name among its siblings.
         private static T Find<T>(string path) where T : Component
         {
-            var parts = path.Split('/', 2);
+            var parts = path.Split('/');
             var windows = UnityEngine.Object.FindObjectOfType<WindowManager>();
             Transform root = windows ? windows.OpenWindows.Select(w => w.GetRoot()).FirstOrDefault(r => r && r.name == parts[0]) : null;
             if (!root) root = GameObject.Find(parts[0])?.transform;
-            var target = !root ? null : parts.Length == 1 ? root : root.Find(parts[1]);
+            var target = parts.Skip(1).Aggregate(root, (parent, name) => parent ? Child(parent, name) : null);
             if (!target) throw new CommandException("no object " + path);
             var component = target.GetComponent<T>();
             return component ? component : throw new CommandException("no " + typeof(T).Name + " on " + path);
+        }
+
+        private static Transform Child(Transform parent, string name)
+        {
+            var hash = name.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(name[(hash + 1)..], out var n) || n < 1) return parent.Find(name);
+            return parent.Cast<Transform>().Where(c => c.name == name[..hash] && c.gameObject.activeSelf).Skip(n - 1).FirstOrDefault();
         }
 
         private static void Show()
         {
             Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
             Scenes.Roots.RemoveAll(r => !r);
-            foreach (var root in Scenes.Roots.Where(r => r.GetComponentsInChildren<Text>().Length > 0))
+            foreach (var root in Scenes.Roots)
             {
+                var lines = Lines(root.transform).ToList();
+                if (lines.Count == 0) continue;
                 Console.WriteLine("object " + root.name);
-                Texts(root.transform);
+                lines.ForEach(Console.WriteLine);
             }
             var windows = UnityEngine.Object.FindObjectOfType<WindowManager>();
             foreach (var window in windows ? windows.OpenWindows : Enumerable.Empty<BaseWindow>())
             {
                 Console.WriteLine("window " + window.GetRoot().name);
-                Texts(window.GetRoot());
+                Lines(window.GetRoot()).ToList().ForEach(Console.WriteLine);
             }
             var uiRoot = GameObject.Find("UIRoot");
             if (!uiRoot) return;
@@ -103,15 +115,20 @@ namespace FindingLove.Example
             }
         }
 
-        // Every active Text under root as "  path = text" (newlines written as \n).
-        private static void Texts(Transform root)
+        // What root shows: every active Text as "  path = text" (newlines written as \n), then every active RedPoint
+        // as "  path (red point)".
+        private static IEnumerable<string> Lines(Transform root)
         {
-            foreach (var text in root.GetComponentsInChildren<Text>().Where(t => t.enabled))
+            string PathOf(Transform target)
             {
                 var path = "";
-                for (var t = text.transform; t != root; t = t.parent) path = path == "" ? t.name : t.name + "/" + path;
-                Console.WriteLine("  " + (path == "" ? "." : path) + " = " + text.text.Replace("\n", "\\n"));
+                for (var t = target; t != root; t = t.parent) path = path == "" ? t.name : t.name + "/" + path;
+                return path == "" ? "." : path;
             }
+            foreach (var text in root.GetComponentsInChildren<Text>().Where(t => t.enabled))
+                yield return "  " + PathOf(text.transform) + " = " + text.text.Replace("\n", "\\n");
+            foreach (var point in root.GetComponentsInChildren<Transform>().Where(t => t.name == "RedPoint"))
+                yield return "  " + PathOf(point) + " (red point)";
         }
 
         // Runs frames until the server has answered every request sent and two more frames have run (so what
