@@ -9,7 +9,7 @@ public class ShareImgWin : BaseWindow
 {
     public ShareImgWin() : base()
     {
-        selfType = WindowType.TipsWindow;
+        selfType = WindowType.ShareImgWin;
         scenesType = ScenesType.Lobby;
         resident = true;
         resName = "ShareImgWin";

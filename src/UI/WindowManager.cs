@@ -39,7 +39,7 @@ public enum WindowType
 /// <summary>
 /// Opens and closes windows by WindowType, one instance per type, made on its first open; a window
 /// that is not resident is dropped on close, so its next open makes a new one. The type decides
-/// the class here, not the window's selfType, which several windows share.
+/// the class here, not the window's selfType.
 /// </summary>
 public class WindowManager : MonoSingleton<WindowManager>
 {

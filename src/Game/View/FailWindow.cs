@@ -23,7 +23,7 @@ namespace Game.View
 
         public FailWindow()
         {
-            selfType = WindowType.LevelWindow;
+            selfType = WindowType.FailWindow;
             scenesType = ScenesType.Lobby;
             resident = false;
             resName = "FailWindow";

@@ -16,7 +16,7 @@ namespace Game.View
         private int money = 0;
         public JobOffLineWindow()
         {
-            selfType = WindowType.JobEvtWindow;
+            selfType = WindowType.JobOffLineWindow;
             scenesType = ScenesType.Lobby;
             resident = false;
             resName = "OffLineWin";
