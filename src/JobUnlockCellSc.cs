@@ -80,4 +80,10 @@ public class JobUnlockCellSc : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        mResLoader.Recycle2Cache();
+        mResLoader = null;
+    }
 }

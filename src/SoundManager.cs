@@ -64,7 +64,7 @@ public class SoundManager : AbstractFindLoveGameController
         this.GetModel<IPlayerBaseModel>().HangNumber.Register(value =>
         {
             _limit = value;
-        });
+        }).UnRegisterWhenGameObjectDestroyed(gameObject);
     }
 
     private void Update()

@@ -45,7 +45,7 @@ namespace FindingLoveGame
                 int tmpValue = tmpChapterData.PassPart[mPart];
                 // An earlier result of 1 is replaced by any new value for 1 more heart; -99 never
                 // gets here.
-                if (tmpValue == 1)
+                if (tmpValue == 1 && mValue != -99)
                 {
                     tmpChapterData.PassPart[mPart] = mValue;
                     PassChatAddEqOrIq(mValue);

@@ -73,7 +73,7 @@ namespace Game.View
                 Debug.Log("兑换码无效");
                 CommonUI.Instance.ShowBannerTips("兑换码无效");
                 // The field is cleared after an invalid code, so the player starts from empty.
-                _inputText.text = string.Empty;
+                _inputText.transform.parent.GetComponent<InputField>().text = string.Empty;
             }
         }
     }

@@ -119,6 +119,7 @@ namespace Game.View
 		{
 			base.OnDisable();
 			tw.Kill(false);
+			mResLoader.Recycle2Cache();
 		}
 
 		void NextGate()

@@ -33,11 +33,15 @@ namespace Game.View
             _fullAdNumber = this.GetModel<IPlayerBaseModel>().FullVideoAdNumber.Value;
             var tmp = transform.Find("Panel/Box/TextAdd").GetComponent<Text>();
             tmp.text = $"+{TheGameUtils.ADD_STREN_NUM}体力";
-            // The discount badge is hidden once the daily purchases reach the cap, matching the
-            // doubled reward in rewardFun.
+            // The discount badge is shown below the daily cap and hidden once the daily purchases
+            // reach it, matching the doubled reward in rewardFun.
             if (TheGameUtils.PBM.DailyBuyStrenTimes.Value >= TheGameUtils.MAX_BUY_STREN_TIME)
             {
                 transform.Find("Panel/Box/TextAdd/Discount").MyHide();
+            }
+            else
+            {
+                transform.Find("Panel/Box/TextAdd/Discount").gameObject.SetActive(true);
             }
         }
 
