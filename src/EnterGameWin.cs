@@ -106,7 +106,7 @@ public class EnterGameWin : BaseWindow
                         // 是否开启了云存档
                         if (TheGameUtils.IS_CLOUD_ARCHIVE != 0) {
                             ES3.CacheFile("SaveData.es3");
-                            this.SendCommand<SaveDataCommand>(new SaveDataCommand(NetStatus.Online));
+                            this.SendCommand(new SaveDataCommand(NetStatus.Online));
                         }
                         Log.I("清除本地存档");
                         ES3.DeleteFile("SaveData.es3");

@@ -311,7 +311,7 @@ public class JobSgltSc : MonoSingleton<JobSgltSc>, IController
         // Promotion keeps the experience: the entry is re-keyed from the old id to the new one and
         // its value carried over. ToDictionary throws if the new id is already a key.
         if (GetExp(mWorkModel.NowWorkID.Value) >= nextReqExp) {
-            mWorkModel.JobExpDic = mWorkModel.JobExpDic.ToDictionary<KeyValuePair<string, int>, string, int>((k) =>
+            mWorkModel.JobExpDic = mWorkModel.JobExpDic.ToDictionary((k) =>
             {
                 return k.Key == mWorkModel.NowWorkID.Value.ToString() ? nextData.Job_ID.ToString() : k.Key;
             }, (v) =>

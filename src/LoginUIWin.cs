@@ -44,7 +44,7 @@ public class LoginUIWin : BaseWindow
 
         //从http方式登录
         Flove.Init initObj = new Flove.Init();
-        initObj.Ut = (long)NetworkFun.GetIns.getUT();
+        initObj.Ut = NetworkFun.GetIns.getUT();
         initObj.Magic = initObj.Ut % 877L + 397L;
 
         Network.HTTPController.SendHttpReq("init", initObj, initCallBack);
@@ -123,7 +123,7 @@ public class LoginUIWin : BaseWindow
     public void GuestLogin()
     {
         AuthLogin loginObj = new AuthLogin();
-        loginObj.UT = (long)NetworkFun.GetIns.getUT();
+        loginObj.UT = NetworkFun.GetIns.getUT();
         loginObj.Token = NetUtilsEx.Md5Sum(NetworkSglt.loginSalt2 + NetUtilsEx.Md5Sum(NetworkSglt.loginSalt1 + loginObj.UT));
 
         Network.HTTPController.SendHttpReq("visitor-reg", loginObj, VistorRegCallBack);

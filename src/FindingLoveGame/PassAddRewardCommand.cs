@@ -51,7 +51,7 @@ namespace FindingLoveGame
             // Runs after the switch so the red point update sees the red event just added.
             if (hintedRewardTypes.Contains(mRewardType))
             {
-                this.SendCommand<UpdateBookRedPointCommand>(new UpdateBookRedPointCommand(0));
+                this.SendCommand(new UpdateBookRedPointCommand(0));
             }
         }
     }

@@ -24,7 +24,7 @@ namespace FindingLoveGame
             this.GetModel<INpcModel>().UnlockNpc(_tmpInfo.Id.ToString(), 1);
             this.GetModel<IStoryModel>().AddNpcFbStory(_tmpInfo.FbId);
             this.GetModel<IStoryModel>().AddRedEvent(4, _tmpInfo.FbId);
-            this.SendCommand<UpdateBookRedPointCommand>(new UpdateBookRedPointCommand(0));
+            this.SendCommand(new UpdateBookRedPointCommand(0));
             
             (WindowManager.Instance.OpenWindow(WindowType.NpcUnlockWindow) as NpcUnlockWindow).SetData(_tmpInfo.Name, _tmpInfo.Desc, _tmpInfo.Icon2);   
         }

@@ -42,21 +42,21 @@ namespace FindingLoveGame
                     // isAdd is true, so the buff value adds onto the stored one.
                     this.GetModel<IBuffModel>().CreateOrUpdateBuff(tmpConfig2.BuffId,tmpConfig2.BuffValue, true);
                     //调用红点检测
-                    this.SendCommand<NormalFurnitureLevelCommand>(new NormalFurnitureLevelCommand(_key, tmpConfig.NextId, true, true));
+                    this.SendCommand(new NormalFurnitureLevelCommand(_key, tmpConfig.NextId, true, true));
                     //调用解限定家具发光
-                    this.SendCommand<UnlockSpecialFurnitureCommand>(new UnlockSpecialFurnitureCommand(_key));
+                    this.SendCommand(new UnlockSpecialFurnitureCommand(_key));
                     //更新buff值显示
                     this.SendCommand<UpdateFurnitureBuffToDiscountCommand>();
                 }
                 else
                 {
-                    MonoSingleton<Base.CommonUI>.Instance.ShowBannerTips($"材料不足", false, 0.8f, 141);
+                    MonoSingleton<Base.CommonUI>.Instance.ShowBannerTips("材料不足", false, 0.8f, 141);
                     return;
                 }
             }
             else
             {
-                MonoSingleton<Base.CommonUI>.Instance.ShowBannerTips($"已经处于max", false, 0.8f, 141);
+                MonoSingleton<Base.CommonUI>.Instance.ShowBannerTips("已经处于max", false, 0.8f, 141);
                 return;
             }
         }

@@ -34,16 +34,14 @@ namespace Game.View
             base.RegisterUIEvent();
             foreach (var button in buttonList)
             {
-                var buttonName = button.name;
-                switch (buttonName)
+                switch (button.name)
                 {
                     case "BackBtn":
                         button.onClick.AddListener(() =>
                         {
                             // Back goes through the chapter-page command first, then closes this
                             // window.
-                            BackChapterPageCommand bc = new BackChapterPageCommand();
-                            this.SendCommand(bc);
+                            this.SendCommand(new BackChapterPageCommand());
                             Close();
                         });
                         break;

@@ -34,8 +34,7 @@ namespace Game.View
         {
             base.Awake();
             _skipBtn = transform.Find("SkipBtn").gameObject;
-            PlaySoundCommand psc = new PlaySoundCommand(SoundType.FailSound);
-            this.SendCommand(psc);
+            this.SendCommand(new PlaySoundCommand(SoundType.FailSound));
             // Cached here and re-read in HandleAgain after each retry is counted.
             _fullAdNumber = this.GetModel<IPlayerBaseModel>().FullVideoAdNumber.Value;
         }
@@ -64,11 +63,7 @@ namespace Game.View
                                 WindowManager.Instance.OpenWindow(WindowType.WatchAdWindow);
                                 return;
                             }
-                            System.Action action = new System.Action(() =>
-                            {
-                                HandleSkip();
-                            });
-                            this.GetSystem<IADSystem>().ShowRewardVideoAd(action);
+                            this.GetSystem<IADSystem>().ShowRewardVideoAd(HandleSkip);
                         });
                         break;
                     case "ResetBtn":
@@ -86,8 +81,7 @@ namespace Game.View
 
         private void GoHome()
         {
-            BackChapterPageCommand bc = new BackChapterPageCommand();
-            this.SendCommand(bc);
+            this.SendCommand(new BackChapterPageCommand());
             WindowManager.Instance.CloseWindow(WindowType.ChatWindow);
             WindowManager.Instance.CloseWindow(WindowType.ChapterWindow);
             WindowManager.Instance.CloseWindow(WindowType.LevelWindow);

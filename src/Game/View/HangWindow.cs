@@ -72,12 +72,11 @@ namespace Game.View
                             // and the window closes.
                             if (_limit > 0)
                             {
-                                System.Action action = new System.Action(()=>
+                                this.GetSystem<IADSystem>().ShowRewardVideoAd(() =>
                                 {
                                     ReceiveAward();
                                     Close();
                                 });
-                                this.GetSystem<IADSystem>().ShowRewardVideoAd(action);
                             }
                             else
                             {
@@ -102,8 +101,7 @@ namespace Game.View
             Debug.Log($"获得4小时收益，金币+{getSalary}");
             goldCoinWindow.GetComponent<GoldCoinTipWindow>().ShowGold($"+{getSalary}");
             this.GetSystem<IPlayerBaseSystem>().AddMoney(getSalary);//添加金币
-            PlaySoundCommand psc = new PlaySoundCommand(SoundType.GetAwardSound);
-            this.SendCommand(psc);
+            this.SendCommand(new PlaySoundCommand(SoundType.GetAwardSound));
             // One use is spent per award, after the money is added.
             this.GetSystem<IPlayerBaseSystem>().SubHangNumber(1);
             _hangNumber.text = _limit.ToString();

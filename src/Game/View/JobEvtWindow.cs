@@ -114,19 +114,14 @@ namespace Game.View
                     case "WatchAdBtn":
                         button.onClick.AddListener(() =>
                         {
-                            System.Action ac= new System.Action(() =>
-                            {
-                                adFun();
-                            });
-                            this.GetSystem<IADSystem>().ShowRewardVideoAd(ac);
+                            this.GetSystem<IADSystem>().ShowRewardVideoAd(adFun);
                         });
                         break;
                     case "RewardBtn":
                         button.onClick.AddListener(() =>
                         {
                             closeEvtFun(ecs.RewardNum);
-                            PlaySoundCommand psc = new PlaySoundCommand(SoundType.GetAwardSound);
-                            this.SendCommand(psc);
+                            this.SendCommand(new PlaySoundCommand(SoundType.GetAwardSound));
                         });
                         break;
                 }
@@ -137,8 +132,7 @@ namespace Game.View
         {
             // The ad path pays RewardNum doubled, then plays the award sound after Close.
             closeEvtFun(ecs.RewardNum* 2);
-            PlaySoundCommand psc = new PlaySoundCommand(SoundType.GetAwardSound);
-            this.SendCommand(psc);
+            this.SendCommand(new PlaySoundCommand(SoundType.GetAwardSound));
         }
     }
 

@@ -66,19 +66,14 @@ namespace Game.View
                     case "WatchAdBtn":
                         button.onClick.AddListener(() =>
                         {
-                            System.Action ac = new System.Action(() =>
-                            {
-                                adFun();
-                            });
-                            this.GetSystem<IADSystem>().ShowRewardVideoAd(ac);
+                            this.GetSystem<IADSystem>().ShowRewardVideoAd(adFun);
                         });
                         break;
                     case "RewardBtn":
                         button.onClick.AddListener(() =>
                         {
                             closeFun(money);
-                            PlaySoundCommand psc = new PlaySoundCommand(SoundType.GetAwardSound);
-                            this.SendCommand(psc);
+                            this.SendCommand(new PlaySoundCommand(SoundType.GetAwardSound));
                         });
                         break;
                 }
@@ -90,8 +85,7 @@ namespace Game.View
             // The reward video pays twice the amount in int arithmetic, so amounts above
             // int.MaxValue / 2 overflow when doubled.
             closeFun(money * 2);
-            PlaySoundCommand psc = new PlaySoundCommand(SoundType.GetAwardSound);
-            this.SendCommand(psc);
+            this.SendCommand(new PlaySoundCommand(SoundType.GetAwardSound));
         }
     }
 

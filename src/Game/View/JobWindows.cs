@@ -3,7 +3,6 @@ using FindingLoveGame;
 using Hall;
 using UnityEngine;
 using UnityEngine.UI;
-using E = System;
 
 namespace Game.View
 {

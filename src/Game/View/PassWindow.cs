@@ -83,11 +83,7 @@ namespace Game.View
 					case "WatchAdBtn":
 						variable.onClick.AddListener(() =>
 						{
-							var threeRewardEvent = new Action(() =>
-							{
-								FiveReward();
-							});
-							this.GetSystem<IADSystem>().ShowRewardVideoAd(threeRewardEvent);
+							this.GetSystem<IADSystem>().ShowRewardVideoAd(FiveReward);
 						});
 						break;
 					case "HomeBtn":
@@ -103,7 +99,7 @@ namespace Game.View
 		public void FiveReward()
 		{
 			//游戏奖励：当前月薪*5
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor((double) (this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f));
+			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f);
 	
 			var totalReward = Math.Ceiling(checkTime * 720)*5;
 
@@ -254,7 +250,7 @@ namespace Game.View
 
 			List<int> goodsIdList = new List<int>() { data.BasicItemId };
 
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor((double) (this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f));
+			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f);
 	
 			var totalReward = Math.Ceiling(checkTime * 720);
 			

@@ -42,8 +42,7 @@ namespace Game.View
             // 添加按钮
             for (int i = 0; i < buttonList.Length; i++)
             {
-                string buttomName = buttonList[i].name;
-                switch (buttomName)
+                switch (buttonList[i].name)
                 {
                     case "BackBtn":
                         buttonList[i].onClick.AddListener(() =>

@@ -65,8 +65,7 @@ namespace Game.View
             for (int i = 0; i < buttonList.Length; i++)
             {
                 Button myButton = buttonList[i];
-                string buttomName = myButton.name;
-                switch (buttomName)
+                switch (myButton.name)
                 {
                     case "UpBtn":
                         myButton.onClick.AddListener(UpEvent);
@@ -81,12 +80,8 @@ namespace Game.View
                     case "WatchAdBtn":
                         myButton.onClick.AddListener(() =>
                         {
-                            Action rewardFun = () =>
-                            {
-                                // 获取碎片
-                                AddChip();
-                            };
-                            this.GetSystem<IADSystem>().ShowRewardVideoAd(rewardFun);
+                            // 获取碎片
+                            this.GetSystem<IADSystem>().ShowRewardVideoAd(AddChip);
                         });
                         break;
                 }
@@ -165,7 +160,7 @@ namespace Game.View
                 // the count text is written every time.
                 if (Math.Abs(_slider.value - tmp) > 0.000f)
                 {
-                    _slider.DOValue((float) Convert.ToDouble(str), 0.12f);
+                    _slider.DOValue(tmp, 0.12f);
                 }
                 _chipNumText.text = $"{currenCount}/{totalCount}";
             }

@@ -31,8 +31,7 @@ namespace Game.View
             base.OnEnable();
             // Read on every enable, but this window makes no further use of the stored number.
             _fullAdNumber = this.GetModel<IPlayerBaseModel>().FullVideoAdNumber.Value;
-            var tmp = transform.Find("Panel/Box/TextAdd").GetComponent<Text>();
-            tmp.text = $"+{TheGameUtils.ADD_STREN_NUM}体力";
+            transform.Find("Panel/Box/TextAdd").GetComponent<Text>().text = $"+{TheGameUtils.ADD_STREN_NUM}体力";
             // The discount badge is shown below the daily cap and hidden once the daily purchases
             // reach it, matching the doubled reward in rewardFun.
             if (TheGameUtils.PBM.DailyBuyStrenTimes.Value >= TheGameUtils.MAX_BUY_STREN_TIME)
@@ -52,8 +51,7 @@ namespace Game.View
             // 添加按钮
             for (int i = 0; i < buttonList.Length; i++)
             {
-                string buttomName = buttonList[i].name;
-                switch (buttomName)
+                switch (buttonList[i].name)
                 {
                     case "BackBtn":
                         buttonList[i].onClick.AddListener(() => { Close(); });
@@ -61,9 +59,8 @@ namespace Game.View
                     case "WatchAdBtn":
                         buttonList[i].onClick.AddListener(() =>
                         {
-                            Action rewardAction = () => { rewardFun(); };
                             this.GetSystem<IADSystem>()
-                                .ShowRewardVideoAd(rewardAction);
+                                .ShowRewardVideoAd(rewardFun);
                         });
                         break;
                 }
