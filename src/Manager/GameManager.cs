@@ -46,8 +46,8 @@ namespace Manager
             {
                 ES3.CacheFile("SaveData.es3");
                 FindingLoveGame.FindingLoveGame.InitData();
-                // IS_CLOUD_ARCHIVE of 0 maps to status 0, and any other value maps to 1.
-                SaveDataManager.Instance.SetOnlineStatus((NetStatus)(TheGameUtils.IS_CLOUD_ARCHIVE == 0 ? 0 : 1));
+                // IS_CLOUD_ARCHIVE of 0 maps to Offline, and any other value maps to Online.
+                SaveDataManager.Instance.SetOnlineStatus(TheGameUtils.IS_CLOUD_ARCHIVE == 0 ? NetStatus.Offline : NetStatus.Online);
                 TheGameUtils.PBS = this.GetSystem<IPlayerBaseSystem>();
                 TheGameUtils.PBM = this.GetModel<IPlayerBaseModel>();
                 call?.Invoke();

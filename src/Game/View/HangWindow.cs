@@ -92,7 +92,7 @@ namespace Game.View
 
         private void ReceiveAward()
         {
-            RedPointSc.Instance.ShowRedPoint(_hangBtn, new Vector3(0, 0, 0));
+            RedPointSc.Instance.ShowRedPoint(_hangBtn, Vector3.zero);
             Transform parent = UIRoot.GetNoticeStation();
             GameObject goldCoinWindow = Object.Instantiate(_goldCoin, parent);
             // Per-second salary times 14400 seconds, truncated to int. For example, 2.5 per second

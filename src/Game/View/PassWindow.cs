@@ -99,7 +99,7 @@ namespace Game.View
 		public void FiveReward()
 		{
 			//游戏奖励：当前月薪*5
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f);
+			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
 	
 			var totalReward = Math.Ceiling(checkTime * 720)*5;
 
@@ -250,7 +250,7 @@ namespace Game.View
 
 			List<int> goodsIdList = new List<int>() { data.BasicItemId };
 
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition(1001) / 24f / 3600f);
+			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
 	
 			var totalReward = Math.Ceiling(checkTime * 720);
 			
