@@ -54,7 +54,7 @@ public class EnterGameWin : BaseWindow
         Debug.Log(CurLoginAcType);
         var iconImg = transform.Find("Panel/IcoImg").GetComponent<Image>();
         // The indexer throws for a login type not listed above; `?? ""` covers only a null value.
-        var tex = ew.LoadSync<Texture2D>("login", ICON_URL[(int)CurLoginAcType] ?? "");
+        var tex = resLoader.LoadSync<Texture2D>("login", ICON_URL[(int)CurLoginAcType] ?? "");
 
         iconImg.sprite = tex.CreateSprite();
 

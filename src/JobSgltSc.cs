@@ -35,16 +35,16 @@ public class JobConfigSon : JobConfig
         addNeed(Job_Req1);
         addNeed(Job_Req2);
 
-        float tempf = 0;
+        float cumulative = 0;
         // Job_Event must be "id|weight" pairs joined by ';'. An empty entry or one without '|'
         // throws while parsing.
-        string[] splitTemp1 = jc.Job_Event.Split(';');
-        foreach (var item in splitTemp1)
+        string[] eventPairs = jc.Job_Event.Split(';');
+        foreach (var item in eventPairs)
         {
             var itemArr = item.Split('|');
             var per = int.Parse(itemArr[1]) / 10000f;
-            RandomEvtDic[int.Parse(itemArr[0])] = per + tempf;
-            tempf = per + tempf;
+            RandomEvtDic[int.Parse(itemArr[0])] = per + cumulative;
+            cumulative = per + cumulative;
         }
     }
 
@@ -263,8 +263,8 @@ public class JobSgltSc : MonoSingleton<JobSgltSc>, IController
     /// The id must be in JobEvtShowed.
     /// </summary>
     public void CloseEvt(int id) {
-        var nfindI = mWorkModel.JobEvtShowed.IndexOf(id);
-        mWorkModel.JobEvtShowed.RemoveAt(nfindI);
+        var index = mWorkModel.JobEvtShowed.IndexOf(id);
+        mWorkModel.JobEvtShowed.RemoveAt(index);
         mWorkModel.SaveJobEvtShowed();
 
         foreach (var item in evtBtnList)

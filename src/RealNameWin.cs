@@ -14,7 +14,7 @@ public class RealNameWin : BaseWindow
 
     private Button SubmitBtn;
 
-    private IdCard tempIdCard;
+    private IdCard idCard;
 
     public RealNameWin() : base()
     {
@@ -57,23 +57,23 @@ public class RealNameWin : BaseWindow
 
     private void onClk()
     {
-        tempIdCard = new IdCard();
-        tempIdCard.Id = transform.Find("Panel/IdInput").GetComponent<InputField>().text;
-        tempIdCard.Name = transform.Find("Panel/NameInput").GetComponent<InputField>().text;
-        if (tempIdCard.Id == "" || tempIdCard.Name == "")
+        idCard = new IdCard();
+        idCard.Id = transform.Find("Panel/IdInput").GetComponent<InputField>().text;
+        idCard.Name = transform.Find("Panel/NameInput").GetComponent<InputField>().text;
+        if (idCard.Id == "" || idCard.Name == "")
         {
             idRec(null);
         }
         else
         {
-            NetworkFun.GetIns.SendIdCard(tempIdCard, idRec);
+            NetworkFun.GetIns.SendIdCard(idCard, idRec);
         }
     }
     private void idRec(Google.Protobuf.IMessage msg)
     {
         if (msg != null)
         {
-            int birthYear = int.Parse(tempIdCard.Id.Substring(6, 4));
+            int birthYear = int.Parse(idCard.Id.Substring(6, 4));
             int age = DateTime.Now.Year - birthYear;
             if (age >= 18)
             {

@@ -17,7 +17,7 @@ public class ScreenShot : AbstractFindLoveGameController
         }
     }
 
-    public Texture2D ScreenShot1(Camera camera, Rect rect)
+    public Texture2D TakeScreenShot(Camera camera, Rect rect)
     {
 
         RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);

@@ -13,14 +13,14 @@ public class SoundManager : AbstractFindLoveGameController
     private int _limit;
 
 
-    IGameModel _mGameModel;
-    IPlayerBaseModel _mPlayerBaseModel;
+    IGameModel mGameModel;
+    IPlayerBaseModel mPlayerBaseModel;
 
 
     void Awake()
     {
-        _mGameModel = this.GetModel<IGameModel>();
-        _mPlayerBaseModel = this.GetModel<IPlayerBaseModel>();
+        mGameModel = this.GetModel<IGameModel>();
+        mPlayerBaseModel = this.GetModel<IPlayerBaseModel>();
 
         this._hangBtn = GameObject.Find("HangBtn").transform;
         _bgm = Resources.Load<AudioClip>("Audio/music_bg");
@@ -31,10 +31,10 @@ public class SoundManager : AbstractFindLoveGameController
         //每次打开进行一次 挂机倒计时的判断及限制重置
         if (TheGameUtils.JumpDay(this.GetSystem<IPlayerBaseSystem>()))
         {
-            _mPlayerBaseModel.HangNumber.Value = 100;
+            mPlayerBaseModel.HangNumber.Value = 100;
             Debug.Log("跨天刷新次数100次");
         }
-        _limit = _mPlayerBaseModel.HangNumber.Value;
+        _limit = mPlayerBaseModel.HangNumber.Value;
 
         _audSFX = gameObject.AddComponent<AudioSource>();
         _audBGM = gameObject.AddComponent<AudioSource>();
@@ -112,7 +112,7 @@ public class SoundManager : AbstractFindLoveGameController
         SoundType soundType = obj.Type;
 
         AudioClip audio = Resources.Load<AudioClip>("Audio/" + getSoundUrl(soundType));
-        if (this._mGameModel.SFXSwitch.Value == 1)
+        if (this.mGameModel.SFXSwitch.Value == 1)
             _audSFX.PlayOneShot(audio, 1);
     }
 

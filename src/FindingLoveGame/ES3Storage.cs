@@ -18,7 +18,7 @@ namespace FindingLoveGame
             return ES3.Load(key, defaultValue);
         }
 
-        public void SavaUnixTime()
+        public void SaveUnixTime()
         {
             Save("UT", TimeHelper.ConvertDateTime(DateTime.Now));
         }

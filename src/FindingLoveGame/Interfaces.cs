@@ -12,7 +12,7 @@ namespace FindingLoveGame
         /// <summary>
         /// 记下当前 Unix 时间（"UT"），即最后一次存档的时间。
         /// </summary>
-        void SavaUnixTime();
+        void SaveUnixTime();
     }
 
     public interface INativeShare : IUtility

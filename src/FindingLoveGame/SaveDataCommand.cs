@@ -30,7 +30,7 @@ namespace FindingLoveGame
             mGameSaveSystem = this.GetSystem<IGameSaveSystem>();
             // The Unix time is stored before the cached file is flushed, so the local file carries
             // it.
-            this.GetUtility<IStorage>().SavaUnixTime();
+            this.GetUtility<IStorage>().SaveUnixTime();
             ES3.StoreCachedFile();
             Log.I("保存存档到本地: " + this.GetUtility<IStorage>().Load<string>("UT", "0"));
             // Offline saves stop after the local write.

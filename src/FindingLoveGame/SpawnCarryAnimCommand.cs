@@ -17,12 +17,12 @@ namespace FindingLoveGame
         /// </summary>
         private Action<NormalFurnitureLevelEvent> mCb;
         
-        private NormalFurnitureLevelEvent MObj;
+        private NormalFurnitureLevelEvent mLevelEvent;
         public SpawnCarryAnimCommand(Vector3 aimPos,Action<NormalFurnitureLevelEvent> cb, NormalFurnitureLevelEvent obj)
         {
             mAimPos = aimPos;
             mCb = cb;
-            MObj = obj;
+            mLevelEvent = obj;
         }
 
         protected override void OnExecute()
@@ -31,7 +31,7 @@ namespace FindingLoveGame
             {
                 AimPos = mAimPos,
                 Cb = mCb,
-                obj = MObj
+                obj = mLevelEvent
             });
         }
     }

@@ -10,23 +10,23 @@ namespace FindingLoveGame
     /// </summary>
     public class UnlockNpcCommand: AbstractCommand
     {
-        private NpcConfig _tmpInfo;
-        public UnlockNpcCommand(NpcConfig tmpInfo)
+        private NpcConfig _npcConfig;
+        public UnlockNpcCommand(NpcConfig npcConfig)
         {
-            _tmpInfo = tmpInfo;
+            _npcConfig = npcConfig;
         }
 
         protected override void OnExecute()
         {
             // The return value is ignored, so the unlock runs even if goods are not reduced.
-            this.GetSystem<IBagSystem>().ReduceGoods(_tmpInfo.CallreqItem, _tmpInfo.CallreqItemCount);
+            this.GetSystem<IBagSystem>().ReduceGoods(_npcConfig.CallreqItem, _npcConfig.CallreqItemCount);
             // Throws if this NPC id is already unlocked.
-            this.GetModel<INpcModel>().UnlockNpc(_tmpInfo.Id.ToString(), 1);
-            this.GetModel<IStoryModel>().AddNpcFbStory(_tmpInfo.FbId);
-            this.GetModel<IStoryModel>().AddRedEvent(4, _tmpInfo.FbId);
+            this.GetModel<INpcModel>().UnlockNpc(_npcConfig.Id.ToString(), 1);
+            this.GetModel<IStoryModel>().AddNpcFbStory(_npcConfig.FbId);
+            this.GetModel<IStoryModel>().AddRedEvent(4, _npcConfig.FbId);
             this.SendCommand(new UpdateBookRedPointCommand(0));
             
-            (WindowManager.Instance.OpenWindow(WindowType.NpcUnlockWindow) as NpcUnlockWindow).SetData(_tmpInfo.Name, _tmpInfo.Desc, _tmpInfo.Icon2);   
+            (WindowManager.Instance.OpenWindow(WindowType.NpcUnlockWindow) as NpcUnlockWindow).SetData(_npcConfig.Name, _npcConfig.Desc, _npcConfig.Icon2);   
         }
     }
 }

@@ -22,27 +22,27 @@ namespace FindingLoveGame
         
         protected override void OnExecute()
         {
-            var tmp = this.GetSystem<ISpecialFurnitureSystem>();
-            var tmpInfo = tmp.GetSingleSpecialFurnitureData(_key);
+            var specialFurnitureSystem = this.GetSystem<ISpecialFurnitureSystem>();
+            var furnitureData = specialFurnitureSystem.GetSingleSpecialFurnitureData(_key);
             
             //UpLevelVount配置0，表明场景内该道具不允许升级，反之允许升级
-            var tmpConfig = Hall.LoadingGameConf.Instance.SpecialSuiteDictById[tmpInfo.Id];
+            var config = Hall.LoadingGameConf.Instance.SpecialSuiteDictById[furnitureData.Id];
             // Both a cost and a next id are needed; either being 0 shows the max-level tip.
-            if (tmpConfig.UpLevelVount != 0 && tmpConfig.NextId != 0)
+            if (config.UpLevelVount != 0 && config.NextId != 0)
             {
                 //只有材料足够才允许升级
-                if (this.GetSystem<IBagSystem>().ReduceGoods(tmpConfig.UpLevelItem,tmpConfig.UpLevelVount))
+                if (this.GetSystem<IBagSystem>().ReduceGoods(config.UpLevelItem,config.UpLevelVount))
                 {
                     // The save entry is updated before InitData and the buff, which read the new
                     // level.
-                    tmp.UpdateFurniture(_key, tmpConfig.NextId);
+                    specialFurnitureSystem.UpdateFurniture(_key, config.NextId);
                     InitData(_key);
                     //更新buff值
-                    var tmpConfig2 = Hall.LoadingGameConf.Instance.SpecialSuiteDictById[tmpInfo.Id];
+                    var upgradedConfig = Hall.LoadingGameConf.Instance.SpecialSuiteDictById[furnitureData.Id];
                     // isAdd is true, so the buff value adds onto the stored one.
-                    this.GetModel<IBuffModel>().CreateOrUpdateBuff(tmpConfig2.BuffId,tmpConfig2.BuffValue, true);
+                    this.GetModel<IBuffModel>().CreateOrUpdateBuff(upgradedConfig.BuffId,upgradedConfig.BuffValue, true);
                     //调用红点检测
-                    this.SendCommand(new NormalFurnitureLevelCommand(_key, tmpConfig.NextId, true, true));
+                    this.SendCommand(new NormalFurnitureLevelCommand(_key, config.NextId, true, true));
                     //调用解限定家具发光
                     this.SendCommand(new UnlockSpecialFurnitureCommand(_key));
                     //更新buff值显示

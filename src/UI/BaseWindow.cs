@@ -42,7 +42,7 @@ public class BaseWindow : Object, IController
     protected CloseAudio closeAudio;
     protected Button[] buttonList;
     public Transform transform;
-    protected ResLoader ew = ResLoader.Allocate();
+    protected ResLoader resLoader = ResLoader.Allocate();
 
     public BaseWindow()
     {
@@ -95,7 +95,7 @@ public class BaseWindow : Object, IController
     {
         if (transform == null)
         {
-            var go = Instantiate(ew.LoadSync<GameObject>(resName), UIRoot.GetRoot());
+            var go = Instantiate(resLoader.LoadSync<GameObject>(resName), UIRoot.GetRoot());
             go.name = resName;
             transform = go.transform;
             // Inactive buttons are collected too, so buttons shown later still get listeners.

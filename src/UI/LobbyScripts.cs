@@ -127,7 +127,7 @@ public class ScreenshotSc : CommonIns<ScreenshotSc>
         GetComponent<Button>().onClick.AddListener(() =>
         {
             CurrTexture2D = GameObject.Find("ScreenShot").GetComponent<ScreenShot>()
-                .ScreenShot1(GameObject.Find("MainCameraForShot").GetComponent<Camera>(), new Rect(0, 0, 360, 640));
+                .TakeScreenShot(GameObject.Find("MainCameraForShot").GetComponent<Camera>(), new Rect(0, 0, 360, 640));
             WindowManager.Instance.OpenWindow(WindowType.ShareImgWin);
         });
     }

@@ -34,7 +34,7 @@ public static class TheGameUtils
     public static string TIP_WIN_NAME = "提示";
 
     /// <summary>
-    /// ScreenShot.ScreenShot1 写出的截图文件。
+    /// ScreenShot.TakeScreenShot 写出的截图文件。
     /// </summary>
     public static string SCREEN_SHOT_URL => Application.persistentDataPath + "/screenshot.png";
 

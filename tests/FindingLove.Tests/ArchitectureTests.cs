@@ -114,7 +114,7 @@ namespace FindingLove.Tests
             Model<IStoryModel>().SetOneChapterIndex("2", "2");
             Model<IWorkModel>().JobExpDic["9"] = 4;
             Model<IWorkModel>().SaveJobExpDic();
-            TheGame.Interface.GetUtility<IStorage>().SavaUnixTime();
+            TheGame.Interface.GetUtility<IStorage>().SaveUnixTime();
             ES3.StoreCachedFile();
 
             ES3.CacheFile("SaveData.es3");

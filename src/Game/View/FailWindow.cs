@@ -110,12 +110,12 @@ namespace Game.View
             _fullAdNumber = this.GetModel<IPlayerBaseModel>().FullVideoAdNumber.Value;
            
             // The full-screen ad chance in percent is 0 up to a count of 3, then (n-3)*5+5, capped
-            // at 30. For example, n=5 gives 15, so num 0..14 shows the ad, and n=8 or more gives
-            // 30.
-            int num = UnityEngine.Random.Range(0, 100);
-            int random = _fullAdNumber > 3 ? (_fullAdNumber - 3) * 5 + 5 : 0;
-            if (random > 30) random = 30;
-            if (random > num)
+            // at 30. For example, n=5 gives 15, so randomValue 0..14 shows the ad, and n=8 or more
+            // gives 30.
+            int randomValue = UnityEngine.Random.Range(0, 100);
+            int probability = _fullAdNumber > 3 ? (_fullAdNumber - 3) * 5 + 5 : 0;
+            if (probability > 30) probability = 30;
+            if (probability > randomValue)
             {
                 this.GetSystem<IADSystem>().ShowFullVideoAd();
             }

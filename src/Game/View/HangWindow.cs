@@ -27,7 +27,7 @@ namespace Game.View
             mPlayerBaseModel= this.GetModel<IPlayerBaseModel>();
             // The coin-tip prefab loads once here and is instantiated under the notice station for
             // each award.
-            _goldCoin = ew.LoadSync<GameObject>("GoldCoinWindow");
+            _goldCoin = resLoader.LoadSync<GameObject>("GoldCoinWindow");
             // GameObject.Find searches the scene and finds only active objects, so HangBtn must be
             // active when this window wakes.
             _hangBtn = GameObject.Find("HangBtn").transform;

@@ -27,8 +27,8 @@ namespace Game.View
 
         public void InitData(EventCfgSon _ecs)
         {
-            var okBtn = transform.Find("Panel/WatchAdBtn");
-            var noBtn = transform.Find("Panel/RewardBtn");
+            var adBtn = transform.Find("Panel/WatchAdBtn");
+            var rewardBtn = transform.Find("Panel/RewardBtn");
             
             ecs = _ecs;
             mPlayerBaseSystem= this.GetSystem<IPlayerBaseSystem>();
@@ -41,8 +41,8 @@ namespace Game.View
             var rewardNum = transform.Find("Panel/RewardTxt").GetComponent<Text>();
             rewardNum.text = ecs.RewardNum.ToString();
 
-            var ioconBg = transform.Find("Panel/BgImg").GetComponent<Image>();
-            ioconBg.sprite = ew.LoadSync<Texture2D>("job_bg", _ecs.Bg_Icon).CreateSprite();
+            var iconBg = transform.Find("Panel/BgImg").GetComponent<Image>();
+            iconBg.sprite = resLoader.LoadSync<Texture2D>("job_bg", _ecs.Bg_Icon).CreateSprite();
             var rewardIcon = TheGameUtils.GetIconHtfxSpriteById(ecs.RewardId);
             // The item icon is replaced only when a sprite is found. Otherwise the prefab image
             // stays.
@@ -57,19 +57,19 @@ namespace Game.View
             switch (ecs.AD_Support)
             {
                 case 0:
-                    okBtn.transform.position = SomeUtils.OUT_VECT;
-                    var btnVec = noBtn.localPosition;
+                    adBtn.transform.position = SomeUtils.OUT_VECT;
+                    var btnVec = rewardBtn.localPosition;
                     btnVec.x = 0;
-                    noBtn.localPosition = btnVec;
+                    rewardBtn.localPosition = btnVec;
                     break;
                 case 1:
 
                     break;
                 case 2:
-                    noBtn.transform.position = SomeUtils.OUT_VECT;
-                    var btnVec_ = okBtn.localPosition;
+                    rewardBtn.transform.position = SomeUtils.OUT_VECT;
+                    var btnVec_ = adBtn.localPosition;
                     btnVec_.x = 0;
-                    okBtn.localPosition = btnVec_;
+                    adBtn.localPosition = btnVec_;
                     break;
             }
 

@@ -74,15 +74,15 @@ namespace Game.View
 				// of 8 gives 0.375, rounded to 0.38 by the "F" format below.
 				var sum = MonoSingleton<LoadingChapterConf>.Instance.GroupConfigDictById[npcs.Value.FbId].Count;
 				var btnSelectIndex = this.GetModel<IStoryModel>().GetOneChapterDict(npcs.Value.FbId.ToString()).Index;//当前解锁章节
-				var tempInt = (float) btnSelectIndex / sum;
+				var progress = (float) btnSelectIndex / sum;
 				// Rounding to two decimals goes through a string, so it depends on the current
 				// culture parsing its own decimal separator.
-				var tempFloat = (float) Convert.ToDouble(tempInt.ToString("F"));
+				var roundedProgress = (float) Convert.ToDouble(progress.ToString("F"));
 				
 				var item = Instantiate(_npcCell, _npcCell.parent, false);
 				item.gameObject.SetActive(true); // item 是Viewport/Content/_npcCell 实例化出来的
 				item.name = npcs.Value.Id.ToString();
-				item.GetComponent<Ctrl.Cell.NpcCell>().InitData(npcs.Value, tempFloat); // item 实例化后赋值
+				item.GetComponent<Ctrl.Cell.NpcCell>().InitData(npcs.Value, roundedProgress); // item 实例化后赋值
 				item.GetComponent<Ctrl.Cell.NpcCell>().SpawnNpcDetail = SpawnNpcDetail;
 			}
 		}

@@ -16,9 +16,9 @@ namespace Game.View
     public class NpcDetailWindow : BaseWindow
     {
         private IBagSystem   mBagSystem;
-        private Slider _slider1;
+        private Slider _slider;
         private Image  _npcImage;
-        private Image _npcImageGary;
+        private Image _npcImageGray;
         private Text  _npcName;
         private Text  _textProgress;
         private Text _textDesc;
@@ -39,9 +39,9 @@ namespace Game.View
             _info = info;
             // Owned count of the NPC's required item drives the progress branches below.
             var goodsCount = mBagSystem.GetGoodsCount(info.CallreqItem);
-            _npcImage.sprite = ew.LoadSync<Texture2D>("npc", info.Icon2 ?? "").CreateSprite();
+            _npcImage.sprite = resLoader.LoadSync<Texture2D>("npc", info.Icon2 ?? "").CreateSprite();
             // The grey overlay uses the same icon name with a "_gray" suffix.
-            _npcImageGary.sprite = ew.LoadSync<Texture2D>("npc", info.Icon2 + "_gray").CreateSprite();
+            _npcImageGray.sprite = resLoader.LoadSync<Texture2D>("npc", info.Icon2 + "_gray").CreateSprite();
             _npcName.text = info.Name;
             _textDesc.text = info.Desc;
             // Listeners are cleared first because the window is reused and InitData can run many
@@ -53,10 +53,10 @@ namespace Game.View
             {
                 // Status 1 means the NPC is already collected; the grey overlay fill shrinks as
                 // chapter progress grows, e.g. 0.38 leaves 0.62 covered.
-                _slider1.value = 1f;
+                _slider.value = 1f;
                 _textProgress.text = TheGameUtils.MAX_TXT;
                 _textConfirm.text = "确定";
-                _npcImageGary.fillAmount = 1f - progressValue;
+                _npcImageGray.fillAmount = 1f - progressValue;
                 _btnConfirm.onClick.AddListener(() =>
                 {
                     Close();
@@ -66,7 +66,7 @@ namespace Game.View
             else if (goodsCount >= info.CallreqItemCount)
             {
                 // Enough items but not yet unlocked: the button reads unlock and unlocks the NPC.
-                _slider1.value = 1f;
+                _slider.value = 1f;
                 _textProgress.text = TheGameUtils.MAX_TXT;
                 _textConfirm.text = "解锁";
                 _btnConfirm.onClick.AddListener(() =>
@@ -79,9 +79,9 @@ namespace Game.View
             {
                 // A zero CallreqItemCount would not reach here unless goodsCount is negative,
                 // since 0 >= 0 takes the branch above.
-                double tempInt = (float) goodsCount / info.CallreqItemCount;
-                var tempFloat = (float) Convert.ToDouble(tempInt.ToString("F"));
-                _slider1.value = tempFloat;
+                double progress = (float) goodsCount / info.CallreqItemCount;
+                var roundedProgress = (float) Convert.ToDouble(progress.ToString("F"));
+                _slider.value = roundedProgress;
                 _textProgress.text = $"{goodsCount}/{info.CallreqItemCount}";
                 _textConfirm.text = "确定";
                 _btnConfirm.onClick.AddListener(() =>
@@ -102,8 +102,8 @@ namespace Game.View
             this.SendCommand(new PlaySoundCommand(SoundType.ClickSound));
             
             _npcImage = transform.Find("Panel/NpcBustBg/NpcBust/Image").GetComponent<Image>();
-            _npcImageGary = transform.Find("Panel/NpcBustBg/NpcBust/Fill").GetComponent<Image>();
-            _slider1 = transform.Find("Panel/Progress").GetComponent<Slider>();
+            _npcImageGray = transform.Find("Panel/NpcBustBg/NpcBust/Fill").GetComponent<Image>();
+            _slider = transform.Find("Panel/Progress").GetComponent<Slider>();
             _npcName = transform.Find("Panel/NpcNameBg/NpcName").GetComponent<Text>();
             _textProgress = transform.Find("Panel/Progress/ProgressText").GetComponent<Text>();
             _textDesc = transform.Find("Panel/DescBg/TextDesc").GetComponent<Text>();

@@ -50,7 +50,7 @@ namespace Game.View
             _npcName.text = npcName;
             _desc.text = desc;  
             // A null icon name is passed as an empty string to the loader.
-            _image.sprite = ew.LoadSync<Texture2D>("npc", icon2 ?? "").CreateSprite();
+            _image.sprite = resLoader.LoadSync<Texture2D>("npc", icon2 ?? "").CreateSprite();
         }
         
     }

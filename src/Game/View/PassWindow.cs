@@ -99,9 +99,9 @@ namespace Game.View
 		public void FiveReward()
 		{
 			//游戏奖励：当前月薪*5
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
+			var salaryPerSec = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
 	
-			var totalReward = Math.Ceiling(checkTime * 720)*5;
+			var totalReward = Math.Ceiling(salaryPerSec * 720)*5;
 
 			this.GetSystem<IPlayerBaseSystem>().AddMoney((int) totalReward, true);
 			
@@ -132,22 +132,22 @@ namespace Game.View
 			// Full-screen ad chance grows with the ad counter: counter 5 gives (5-3)*5+5 = 15%,
 			// capped at 30% from counter 8 on.
 			int randomValue = UnityEngine.Random.Range(0, 100);
-			int tempValue;
+			int probability;
 			if (_fullAdNumber > 3)
 			{
-				tempValue = (_fullAdNumber-3) * 5 + 5;
+				probability = (_fullAdNumber-3) * 5 + 5;
 			}
 			else
 			{
-				tempValue = 0;
+				probability = 0;
 			}
 
-			if (tempValue > 30)
+			if (probability > 30)
 			{
-				tempValue = 30;
+				probability = 30;
 			}
 
-			if (tempValue > randomValue)
+			if (probability > randomValue)
 			{
 				this.GetSystem<IADSystem>().ShowFullVideoAd(null);
 			}
@@ -250,9 +250,9 @@ namespace Game.View
 
 			List<int> goodsIdList = new List<int>() { data.BasicItemId };
 
-			var checkTime = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
+			var salaryPerSec = MonoSingleton<JobSgltSc>.Instance.CurrJobSalaryPerSec + Math.Floor(this.GetModel<IBuffModel>().GetBuffAddition((int)BuffType.BuffType1001) / 24f / 3600f);
 	
-			var totalReward = Math.Ceiling(checkTime * 720);
+			var totalReward = Math.Ceiling(salaryPerSec * 720);
 			
 			var goodsCountList = new List<int>() { Convert.ToInt32(totalReward)} ;
 			if (isFirstPass)

@@ -69,9 +69,9 @@ namespace Game.View
             base.OnEnable();
             // Buff ids are string keys and are parsed as ints for the config lookup below; a key
             // that is not an integer throws here.
-            var habitatIdList = this.GetModel<IBuffModel>().GetAllBuff().Keys.ToList();
+            var buffIdList = this.GetModel<IBuffModel>().GetAllBuff().Keys.ToList();
             // With no buffs there is nothing to list, so no cells are created.
-            if (habitatIdList.Count == 0) return;
+            if (buffIdList.Count == 0) return;
             var smallFurnitureDictByBuffId = MonoSingleton<LoadingGameConf>.Instance.SmallFurnitureDictByBuffId;
             var smallFurnitureList = this.GetSystem<INormalFurnitureSystem>().GetNorSuiteDict().Values.ToList();
             var model = this.GetModel<IStoryModel>();
@@ -81,11 +81,11 @@ namespace Game.View
 
             // Cells are appended on every enable and never cleared here, so the list is built
             // fresh each time the window is shown.
-            for (int i = 0; i < habitatIdList.Count; i++)
+            for (int i = 0; i < buffIdList.Count; i++)
             {
-                if (smallFurnitureDictByBuffId.ContainsKey(int.Parse(habitatIdList[i])))
+                if (smallFurnitureDictByBuffId.ContainsKey(int.Parse(buffIdList[i])))
                 {
-                    var smallFurnitureInfo = smallFurnitureDictByBuffId[int.Parse(habitatIdList[i])];
+                    var smallFurnitureInfo = smallFurnitureDictByBuffId[int.Parse(buffIdList[i])];
                     for (var j = 0; j < smallFurnitureInfo.Count; j++)
                     {
                         var tmpInfo = smallFurnitureInfo[j];

@@ -58,7 +58,7 @@ namespace Game.View
         public void InitData(Common.SmallFurniture tmpInfo)
         {
             // A null Icon is replaced by an empty name so the load call is never handed null.
-            _iconImage.sprite = ew.LoadSync<Texture2D>("xiaowujian", tmpInfo.Icon ?? "").CreateSprite();
+            _iconImage.sprite = resLoader.LoadSync<Texture2D>("xiaowujian", tmpInfo.Icon ?? "").CreateSprite();
             _buffDescText.text = tmpInfo.BuffDesc;
             _smallFurnitureNameText.text = tmpInfo.Name;
             _descText.text = tmpInfo.Desc;

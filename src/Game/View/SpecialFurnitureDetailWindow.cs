@@ -113,10 +113,10 @@ namespace Game.View
             detailData = MonoSingleton<LoadingGameConf>.Instance.SpecialSuiteDictById[data.Id];
             // The unlock item count is used first; if it is zero the upgrade item count is shown
             // instead.
-            int currenCount = mBagSystem.GetGoodsCount(detailData.CallreqItem);
-            if (currenCount == 0)
+            int currentCount = mBagSystem.GetGoodsCount(detailData.CallreqItem);
+            if (currentCount == 0)
             {
-                currenCount = mBagSystem.GetGoodsCount(detailData.UpLevelItem);
+                currentCount = mBagSystem.GetGoodsCount(detailData.UpLevelItem);
             }
 
             // Locked pieces measure progress against the unlock cost, unlocked ones against the
@@ -126,7 +126,7 @@ namespace Game.View
             if (data.UnClock == 0)
             {
                 totalCount = detailData.CallreqItemCount;
-                if (currenCount < totalCount)
+                if (currentCount < totalCount)
                 {
                     // Too few fragments to unlock: only Confirm is shown.
                     _compoundBtn.gameObject.SetActive(false);
@@ -145,24 +145,24 @@ namespace Game.View
             }
 
             //计算百分比
-            _bigImage.sprite = ew.LoadSync<Texture2D>("jzjj", detailData.Icon).CreateSprite();
+            _bigImage.sprite = resLoader.LoadSync<Texture2D>("jzjj", detailData.Icon).CreateSprite();
             _goodsNameText.text = detailData.Name;
             _gradeNumText.text = $"{data.Level}级";
             // With 3 of 10 fragments this is 0.3; a total of 0 with 0 owned gives NaN, shown as
             // full with the max text.
-            var progress = (float) currenCount / totalCount;
+            var progress = (float) currentCount / totalCount;
             // Rounded to two decimals, so 0.333 becomes 0.33 before it drives the slider.
             string str = progress.ToString("F");
-            float tmp = (float) Convert.ToDouble(str);
-            if (!float.IsNaN(tmp))
+            float roundedProgress = (float) Convert.ToDouble(str);
+            if (!float.IsNaN(roundedProgress))
             {
                 // The slider only animates when the rounded value differs from the current one;
                 // the count text is written every time.
-                if (Math.Abs(_slider.value - tmp) > 0.000f)
+                if (Math.Abs(_slider.value - roundedProgress) > 0.000f)
                 {
-                    _slider.DOValue(tmp, 0.12f);
+                    _slider.DOValue(roundedProgress, 0.12f);
                 }
-                _chipNumText.text = $"{currenCount}/{totalCount}";
+                _chipNumText.text = $"{currentCount}/{totalCount}";
             }
             else
             {
@@ -184,10 +184,10 @@ namespace Game.View
         /// <summary>
         /// True shows Upgrade, false shows Unlock; Confirm is hidden in both cases.
         /// </summary>
-        private void UnLock(bool flag)
+        private void UnLock(bool unlocked)
         {
-            _compoundBtn.gameObject.SetActive(!flag);
-            _upBtn.gameObject.SetActive(flag);
+            _compoundBtn.gameObject.SetActive(!unlocked);
+            _upBtn.gameObject.SetActive(unlocked);
             _confirm.gameObject.SetActive(false);
         }
 

@@ -75,12 +75,12 @@ namespace Game.View
         {
             if (MonoSingleton<Hall.StrengthGOSc>.Instance != null)
             {
-                int tmpStrengthNum = TheGameUtils.ADD_STREN_NUM;
+                int strengthNum = TheGameUtils.ADD_STREN_NUM;
                 // Below the daily cap the reward is doubled: an ADD_STREN_NUM of 5 grants 10.
-                tmpStrengthNum = (TheGameUtils.PBM.DailyBuyStrenTimes.Value < TheGameUtils.MAX_BUY_STREN_TIME)
-                    ? tmpStrengthNum * 2
-                    : tmpStrengthNum;
-                MonoSingleton<Hall.StrengthGOSc>.Instance.changeStrenNum(tmpStrengthNum);
+                strengthNum = (TheGameUtils.PBM.DailyBuyStrenTimes.Value < TheGameUtils.MAX_BUY_STREN_TIME)
+                    ? strengthNum * 2
+                    : strengthNum;
+                MonoSingleton<Hall.StrengthGOSc>.Instance.changeStrenNum(strengthNum);
                 Common.EventManager.EventManager.SendMessage(Common.Constant.EventName.UpdateStrength);
                 // The counter rises after the grant, so the purchase that reaches the cap is still
                 // doubled.
