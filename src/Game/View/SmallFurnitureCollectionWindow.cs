@@ -98,10 +98,10 @@ namespace Game.View
                             // A missing red-point list for group 3 shows every cell without a red
                             // point.
                             var redPoint = dictRed != null && dictRed.Contains(tmpInfo.Id);
-                            var tmp = Instantiate(_smallFurnitureCell, _smallFurnitureContent);
-                            tmp.gameObject.SetActive(true);
-                            tmp.GetComponent<SmallFurnitureCell>().InitData(tmpInfo, redPoint);
-                            tmp.GetComponent<SmallFurnitureCell>().SpawnSmallFurnitureDetail = SpawnSmallFurnitureDetail;
+                            var cell = Instantiate(_smallFurnitureCell, _smallFurnitureContent);
+                            cell.gameObject.SetActive(true);
+                            cell.GetComponent<SmallFurnitureCell>().InitData(tmpInfo, redPoint);
+                            cell.GetComponent<SmallFurnitureCell>().SpawnSmallFurnitureDetail = SpawnSmallFurnitureDetail;
                             break;
                         }
                     }

@@ -76,12 +76,12 @@ namespace Game.View
             // Cells are added on each enable without clearing earlier ones.
             foreach (var item in list)
             {
-                var tmp = Instantiate(_specialFurnitureCell, _specialFurnitureCellContent);
-                tmp.gameObject.SetActive(true);
+                var cell = Instantiate(_specialFurnitureCell, _specialFurnitureCellContent);
+                cell.gameObject.SetActive(true);
                 // Only the key is passed; the cell and the detail window look up the data
                 // themselves.
-                tmp.GetComponent<SpecialFurnitureCell>().InitData(item.Key);
-                tmp.GetComponent<SpecialFurnitureCell>().SpawnSpecialFurnitureDetail = SpawnSpecialFurnitureDetail;
+                cell.GetComponent<SpecialFurnitureCell>().InitData(item.Key);
+                cell.GetComponent<SpecialFurnitureCell>().SpawnSpecialFurnitureDetail = SpawnSpecialFurnitureDetail;
             }
         }
 
